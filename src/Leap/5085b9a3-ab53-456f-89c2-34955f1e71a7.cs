@@ -1,0 +1,4 @@
+namespace Leap
+{
+    public delegate void LoadRemoteDataEventHandler(LoadDataResponseInfo buffer);
+}

@@ -1,0 +1,3 @@
+namespace Leap {
+    public delegate void FlushRemoteDataEventHandler(FlushDataResponseInfo buffer);
+}
