@@ -23,15 +23,46 @@ public class BI : MonoBehaviour
 	private static string CPU;//CPU频率
 	
 	public static bool init;
+	public static string TrackingUrl = "http://127.0.0.1:8080/tracking/";//BI采集地址
 	
 	void Awake()
 	{
 		// Keeps the BI object alive across scene loads.
 		Object.DontDestroyOnLoad(gameObject);
+		instance = this;
 	}
 
 	public static void Init(string did, string ratio, string phone, string system)
 	{
+		DeviceID = did;
+		Ratio = ratio;
+		Phone = phone;
+		System = system;
+		Version = LORVOTEC.reyunAppVersion;
+		IP = GetLocalIp();
+		if (Application.platform == RuntimePlatform.Android) { Platform = "android"; snid = "34"; }
+		else if (Application.platform == RuntimePlatform.IPhonePlayer) { Platform = "ios"; snid = "11"; }
+		init = true;
+	}
+
+	// 同LORVOTEC.requestBIData: 指标的json作为jsonString上报到TrackingUrl
+	private static void Send(string metric, string roleid, params string[] kv)
+	{
+		string[] dt = global::System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss").Split(' ');
+		Dictionary<string, object> d = new Dictionary<string, object>();
+		d["userId"] = roleid;
+		d["udid"] = DeviceID;
+		d["clientVersion"] = Version;
+		d["ratio"] = Ratio;
+		d["phone"] = Phone;
+		d["system"] = System;
+		d["creative"] = Platform;
+		d["eqDate"] = dt[0];
+		d["eqTime"] = dt[1];
+		d["extra"] = "ip:" + IP;
+		for (int i = 0; i + 1 < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+		string url = TrackingUrl + "?snid=" + snid + "&gameid=177&metric=" + metric + "&clientid=0&ds=" + dt[0] + "&jsonString=" + WWW.EscapeURL(MiniJSON.Json.Serialize(d));
+		instance.StartCoroutine(Report(url));
 	}
 
 	private static string GetLocalIp()
@@ -69,6 +100,7 @@ public class BI : MonoBehaviour
 	//==========================
 	public static void dau(string roleid, string nt)
 	{
+		Send("Dau", roleid, "nettype", nt);
 	}
 
 	//==========================
@@ -76,6 +108,7 @@ public class BI : MonoBehaviour
 	//==========================
 	public static void install()
 	{
+		Send("Install", string.Empty);
 	}
 
 	//==========================
@@ -83,6 +116,7 @@ public class BI : MonoBehaviour
 	//==========================
 	public static void economy(string roleid, string amount, string value, string kingdom, string phylum, string classfield, string genus)
 	{
+		Send("Economy", roleid, "amount", amount, "value", value, "kingdom", kingdom, "phylum", phylum, "classfield", classfield, "genus", genus);
 	}
 
 	//==========================
@@ -90,6 +124,7 @@ public class BI : MonoBehaviour
 	//==========================
 	public static void payment(string roleid, string amount, string transactionid, string value2)
 	{
+		Send("Payment", roleid, "amount", amount, "transactionid", transactionid, "value2", value2);
 	}
 
 	//==========================
@@ -97,6 +132,7 @@ public class BI : MonoBehaviour
 	//==========================
 	public static void equipment()
 	{
+		Send("Equipment", string.Empty, "equipment", "early", "kingdom", "open_app");
 	}
 
 	//==========================
@@ -104,6 +140,7 @@ public class BI : MonoBehaviour
 	//==========================
 	public static void count_adtracking(string roleid, string kingdom, string phylum)
 	{
+		Send("Adtracking", roleid, "kingdom", kingdom, "phylum", phylum);
 	}
 
 	//==========================
@@ -111,6 +148,7 @@ public class BI : MonoBehaviour
 	//==========================
 	public static void counter_创角(string roleid, string family)
 	{
+		Send("Counter", roleid, "kingdom", "创角", "family", family);
 	}
 
 	//==========================
@@ -118,5 +156,6 @@ public class BI : MonoBehaviour
 	//==========================
 	public static void counter_任务(string roleid, string kingdom, string family, string genus)
 	{
+		Send("Counter", roleid, "kingdom", kingdom, "family", family, "genus", genus);
 	}
 }

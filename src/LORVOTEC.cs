@@ -91,13 +91,14 @@ public class LORVOTEC : MonoBehaviour
 
     public static void PrepareVideo(System.Action<bool> cb, Action todo)
     {
+        cb(LORVOTEC_Android.IsVideoAvaiable());
     }
     public static void PlayVideo()
     {
     }
     public static void PlayBanner(bool show)
     {
-
+        LORVOTEC_Android.PlayBanner(show);
     }
     public static void PlayInterstitial(bool show = false, System.Action<bool> onShow = null)
     {
@@ -119,6 +120,8 @@ public class LORVOTEC : MonoBehaviour
 
     public static void GoPrise()
     {
+        // 好评: 打开应用商店页
+        Application.OpenURL(url);
     }
 
     //-------------------------------------------------------
@@ -201,7 +204,7 @@ public class LORVOTEC : MonoBehaviour
 
         // The serialized JSON is URL-escaped because it travels as a query parameter. The date
         // part also goes in as ds.
-        string url = "http://collect.braleza.com/tracking/?snid=" + snid + "&gameid=177&metric=Equipment&clientid=0&ds=" + 
+        string url = BI.TrackingUrl + "?snid=" + snid + "&gameid=177&metric=Equipment&clientid=0&ds=" + 
                 eqdatatime[0] + "&jsonString=" + WWW.EscapeURL(MiniJSON.Json.Serialize(eqData));
 
 

@@ -81,7 +81,7 @@ public class UIEvents : MonoBehaviour {
             // Eases toward the touch point by 20*deltaTime of the gap each frame, held 1.5 units
             // above the finger.
             UICtrl.transform.Translate((new Vector3(v.x-UICtrl.transform.position.x,v.y+1.5f-UICtrl.transform.position.y,0)) 
-                * 20 * Time.deltaTime);
+                * 20 * Time.deltaTime, Space.World);
             DateSetting.SetPositionZ(UICtrl.transform, -1);
         }
     }

@@ -1,0 +1,276 @@
+// Stand-in for Unity's engine (UnityEngine): Object, GameObject, Component, Transform, Behaviour, MonoBehaviour.
+// The frame loop that drives them is StandIn.Engine (Engine.cs).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		internal string m_Name = "";
+		internal bool destroyed;
+		static int nextId;
+		int id = ++nextId;
+		internal Object Copy() { var o = (Object)MemberwiseClone(); o.id = ++nextId; o.destroyed = false; return o; }
+
+		public string name
+		{
+			get => this is Component c && c.go != null ? c.go.m_Name : m_Name;
+			set { if (this is Component c) c.go.m_Name = value; else m_Name = value; }
+		}
+		public override string ToString() => name + " (" + GetType().FullName + ")";
+		public override bool Equals(object o) => o is Object b ? this == b : o == null && destroyed;
+		public override int GetHashCode() => id;
+
+		static bool IsNull(Object o) => o is null || o.destroyed;
+		public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
+		public static bool operator !=(Object a, Object b) => !(a == b);
+		public static implicit operator bool(Object o) => !IsNull(o);
+
+		public static void Destroy(Object obj, float t = 0) { if (!IsNull(obj)) Engine.destroyQueue.Add((obj, Engine.Time + t)); }
+		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
+		public static void DontDestroyOnLoad(Object obj) { }
+		public static Object FindObjectOfType(Type t) => Engine.AllLive().SelectMany(g => g.comps).FirstOrDefault(c => t.IsInstanceOfType(c) && c.go.activeInHierarchy);
+
+		public static Object Instantiate(Object original) => Engine.Clone(original, null, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation, null);
+		public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, null, null, parent);
+		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, position, rotation, null);
+		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, null, null, parent);
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> comps = new List<Component>();
+		internal bool m_Active = true, prefab;
+		public string tag = "Untagged";
+		public Transform transform { get; private set; }
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name, params Type[] components)
+		{
+			m_Name = name;
+			transform = new Transform { go = this };
+			comps.Add(transform);
+			Engine.roots.Add(this);
+			foreach (var t in components) AddComponent(t);
+		}
+		internal GameObject(string name, bool bare) { m_Name = name; transform = new Transform { go = this }; comps.Add(transform); }
+
+		public GameObject gameObject => this;
+		public bool activeSelf => m_Active;
+		public bool activeInHierarchy => m_Active && !prefab && !destroyed && (transform.m_Parent == null || transform.m_Parent.go.activeInHierarchy);
+		public void SetActive(bool value)
+		{
+			if (m_Active == value) return;
+			m_Active = value;
+			Engine.RefreshTree(this);
+		}
+		public bool CompareTag(string t) => tag == t;
+		public Collider collider => GetComponent<Collider>();
+		public Renderer renderer => GetComponent<Renderer>();
+		public Animation animation => GetComponent<Animation>();
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
+
+		public Component AddComponent(Type t)
+		{
+			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(r.type) == null) AddComponent(r.type);
+			var c = (Component)Activator.CreateInstance(t, true);
+			c.go = this;
+			comps.Add(c);
+			if (c is MonoBehaviour m) Engine.behaviours.Add(m);
+			Engine.Refresh(c);
+			return c;
+		}
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+		public Component GetComponent(Type t) => comps.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
+		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+		public T[] GetComponents<T>() => comps.OfType<T>().Where(c => !((Object)(object)c).destroyed).ToArray();
+		public T GetComponentInChildren<T>() => (T)(object)Engine.Tree(this, false).Select(g => g.GetComponent(typeof(T))).FirstOrDefault(c => c != null);
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Engine.Tree(this, includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
+
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(this, methodName, value, options);
+		public void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, options);
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			bool any = false;
+			foreach (var g in Engine.Tree(this, false).ToList()) any |= Engine.Send(g, methodName, value, SendMessageOptions.DontRequireReceiver);
+			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+
+		// Active objects only; "a/b" is a path (a leading '/' means from a root).
+		public static GameObject Find(string name)
+		{
+			var parts = name.Trim('/').Split('/');
+			foreach (var g in Engine.AllLive())
+			{
+				if (!g.activeInHierarchy || g.m_Name != parts[^1]) continue;
+				var t = g.transform; int i = parts.Length - 1;
+				while (i > 0 && t.m_Parent != null && t.m_Parent.go.m_Name == parts[i - 1]) { t = t.m_Parent; i--; }
+				if (i == 0 && (!name.StartsWith("/") || t.m_Parent == null)) return g;
+			}
+			return null;
+		}
+		public static GameObject FindWithTag(string tag) => Engine.AllLive().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
+	}
+
+	public class Component : Object
+	{
+		internal GameObject go;
+		public GameObject gameObject => go;
+		public Transform transform => go?.transform;
+		public string tag { get => go.tag; set => go.tag = value; }
+		public bool CompareTag(string t) => go.tag == t;
+		public Collider collider => go.collider;
+		public Renderer renderer => go.renderer;
+		public Animation animation => go.animation;
+		public Rigidbody rigidbody => go.rigidbody;
+		public Component GetComponent(Type t) => go.GetComponent(t);
+		public T GetComponent<T>() => go.GetComponent<T>();
+		public T[] GetComponents<T>() => go.GetComponents<T>();
+		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
+	}
+
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum Space { World, Self }
+
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform m_Parent;
+		internal readonly List<Transform> children = new List<Transform>();
+		public Vector3 localPosition;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+
+		public Transform parent { get => m_Parent; set => SetParent(value, true); }
+		public void SetParent(Transform p) => SetParent(p, true);
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			if (p == m_Parent) return;
+			Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
+			bool wasActive = go.activeInHierarchy;
+			if (m_Parent != null) m_Parent.children.Remove(this); else Engine.roots.Remove(go);
+			m_Parent = p;
+			if (p != null) p.children.Add(this); else if (!go.prefab) Engine.roots.Add(go);
+			if (p != null && p.go.prefab) foreach (var g in Engine.Tree(go, true)) g.prefab = true;
+			if (worldPositionStays)
+			{
+				position = wp; rotation = wr;
+				var ps = p != null ? p.lossyScale : Vector3.one;
+				localScale = new Vector3(D(ws.x, ps.x), D(ws.y, ps.y), D(ws.z, ps.z));
+			}
+			if (wasActive != go.activeInHierarchy) Engine.RefreshTree(go);
+		}
+		static float D(float a, float b) => b == 0 ? a : a / b;
+
+		public int childCount => children.Count;
+		public Transform GetChild(int i) => children[i];
+		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+
+		// Path relative to this transform, inactive children included.
+		public Transform Find(string path)
+		{
+			var t = this;
+			foreach (var part in path.Split('/'))
+			{
+				t = t.children.FirstOrDefault(c => c.go.m_Name == part && !c.destroyed);
+				if (t == null) return null;
+			}
+			return t;
+		}
+		public Transform FindChild(string path) => Find(path);
+
+		public Vector3 position
+		{
+			get => m_Parent != null ? m_Parent.TransformPoint(localPosition) : localPosition;
+			set => localPosition = m_Parent != null ? m_Parent.InverseTransformPoint(value) : value;
+		}
+		public Quaternion rotation
+		{
+			get => m_Parent != null ? m_Parent.rotation * localRotation : localRotation;
+			set => localRotation = m_Parent != null ? Quaternion.Inverse(m_Parent.rotation) * value : value;
+		}
+		public Vector3 lossyScale => m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, localScale) : localScale;
+		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+
+		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			var l = m_Parent != null ? m_Parent.InverseTransformPoint(p) : p;
+			var v = Quaternion.Inverse(localRotation) * (l - localPosition);
+			return new Vector3(D(v.x, localScale.x), D(v.y, localScale.y), D(v.z, localScale.z));
+		}
+		public Vector3 TransformDirection(Vector3 d) => rotation * d;
+		public Vector3 InverseTransformVector(Vector3 v) { var s = lossyScale; var r = Quaternion.Inverse(rotation) * v; return new Vector3(D(r.x, s.x), D(r.y, s.y), D(r.z, s.z)); }
+
+		public void Translate(Vector3 t) => position += TransformDirection(t);
+		public void Translate(Vector3 t, Space s) => position += s == Space.World ? t : TransformDirection(t);
+		public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
+	}
+
+	public class Behaviour : Component
+	{
+		[SerializeField] internal bool m_Enabled = true;
+		public bool enabled { get => m_Enabled; set { if (m_Enabled == value) return; m_Enabled = value; Engine.Refresh(this); } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started, on;
+
+		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine, null);
+		public Coroutine StartCoroutine(string methodName, object value = null)
+		{
+			var m = Engine.FindMethod(GetType(), methodName, value != null ? 1 : 0) ?? Engine.FindMethod(GetType(), methodName, -1);
+			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+			return Engine.StartCo(this, e, methodName);
+		}
+		public void StopCoroutine(IEnumerator routine) => Engine.StopCo(c => c.owner == this && c.root == routine);
+		public void StopCoroutine(Coroutine routine) => Engine.StopCo(c => c == routine);
+		public void StopCoroutine(string methodName) => Engine.StopCo(c => c.owner == this && c.name == methodName);
+		public void StopAllCoroutines() => Engine.StopCo(c => c.owner == this);
+
+		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Inv { owner = this, name = methodName, at = Engine.Time + time, rate = -1 });
+		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Inv { owner = this, name = methodName, at = Engine.Time + time, rate = repeatRate });
+		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
+		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.name == methodName);
+		public bool IsInvoking() => Engine.invokes.Any(i => i.owner == this);
+		public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.name == methodName);
+
+		public static void print(object message) => Debug.Log(message);
+	}
+
+	public class YieldInstruction { }
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator root;
+		internal string name;
+		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal object wait;
+		internal float until;
+		internal int frame;
+		internal bool done;
+	}
+	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { internal Type type; public RequireComponent(Type t) { type = t; } }
+}
+
+namespace AOT
+{
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class MonoPInvokeCallbackAttribute : Attribute { public MonoPInvokeCallbackAttribute(Type type) { } }
+}

@@ -1,0 +1,44 @@
+// What every test starts from: the game as the start joins it (example's Program.Boot and Scene),
+// against one server stand-in for the whole run, in a fresh process state.
+using System;
+using System.Linq;
+using System.Reflection;
+using StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest
+{
+	protected static readonly GameServer.Server Server = StartServer();
+	// nothing listens here: the game offline
+	protected static readonly string OfflineUrl = "http://127.0.0.1:9/";
+
+	static GameServer.Server StartServer()
+	{
+		var s = new GameServer.Server();
+		s.Start();
+		return s;
+	}
+
+	protected GameTest() { Boot(); }
+
+	// Starts the game as a new process would: the game's statics back to their first values, a new
+	// world; dataPath keeps the PlayerPrefs and files of an earlier start.
+	protected static void Boot(bool online = true, string dataPath = null)
+	{
+		foreach (var t in typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+		{
+			foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			t.TypeInitializer?.Invoke(null, null);
+		}
+		Program.Boot(online ? Server : null, online ? Server.Url : OfflineUrl, dataPath);
+		Engine.Errors.Clear();
+		Engine.Run(1);
+	}
+
+	protected static string Shown => Driver.Show();
+
+	protected static void NoErrors() => Assert.Empty(Engine.Errors.Select(e => e.ToString()));
+}
