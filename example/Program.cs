@@ -13,9 +13,11 @@ using StandIn;
 
 public static class Program
 {
+	static GameServer.Server server;
+	static double waited;
+
 	public static void Main(string[] args)
 	{
-		GameServer.Server server = null;
 		string url;
 		if (args.Contains("--offline"))
 		{
@@ -100,7 +102,12 @@ public static class Program
 					break;
 				case "rotate": Console.WriteLine(Driver.Rotate() ? "rotated" : "cannot rotate now"); break;
 				case "key": Driver.Key(rest); Console.WriteLine("key " + rest); break;
-				case "wait": Driver.Wait(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+				case "wait":
+					float s = float.Parse(rest, CultureInfo.InvariantCulture);
+					Driver.Wait(s);
+					// the server's clock passes the skipped time too
+					if (server != null) server.Shift = (long)(waited += s);
+					break;
 				default: Console.WriteLine("commands: tap PATH | type PATH TEXT | place ROW COL | rotate | key K | wait SECONDS | show | quit"); break;
 			}
 		}

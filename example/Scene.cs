@@ -351,15 +351,12 @@ public static class Scene
 		var bg = Btn("Btn_Gender", pb2, -0.6f, 3, pd, "ChangeGender").gameObject;
 		ds.Btn_Gender = Spr<tk2dSprite>(bg);
 		bg.AddComponent<CheckData>().id = D.MyGender;
-		var cm = ds.CommonMode = Go("CommonMode", pb2);
-		Data("Name", cm, D.MyName, 0.6f, 3);
-		Data("Age", cm, D.MyAge, 0.6f, 2.4f);
-		Btn("Btn_Edit", cm, 2, 3, pd, "EditorClick");
-		var em = ds.EditorMode = Go("EditorMode", pb2, 0, 0, false);
-		ds.NameMask = Go("NameMask", em).AddComponent<Mask>();
-		ds.EditorName = Input("Name", em, 0.6f, 3, pd, "NameEditorEnd");
-		ds.EditorAge = Input("Age", em, 0.6f, 2.4f, pd, "AgeEditorEnd");
-		Btn("Btn_Check", em, 2, 3, pd, "CheckClick");
+		// name and age show in their fields, which DataScene makes editable in EditorMode only
+		ds.NameMask = Go("NameMask", pb2).AddComponent<Mask>();
+		ds.EditorName = Input("Name", pb2, 0.6f, 3, pd, "NameEditorEnd");
+		ds.EditorAge = Input("Age", pb2, 0.6f, 2.4f, pd, "AgeEditorEnd");
+		Btn("Btn_Edit", ds.CommonMode = Go("CommonMode", pb2), 2, 3, pd, "EditorClick");
+		Btn("Btn_Check", ds.EditorMode = Go("EditorMode", pb2, 0, 0, false), 2, 3, pd, "CheckClick");
 		Data("City", pb2, D.MyCity, 0.6f, 1.8f);
 		Data("Record", pb2, D.ClassicRecord, 0, 1);
 		Data("Rank", pb2, D.ClassicRank, 0, 0.4f);

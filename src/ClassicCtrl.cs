@@ -88,8 +88,7 @@ public class ClassicCtrl : MonoBehaviour {
 		// 生成地图
 		GameManager.Instance.CreatMap(new Vector3(0, 1.5f, 0), rh, MapCollection, false);
 		CreatBG();
-		// Initial reads PlayerPrefs and overwrites the values set above, so on a reset they only
-		// apply when those keys are absent.
+		// Initial reads back the values set above: GameManager keeps them in PlayerPrefs as they change.
 		Initial(); // 初始化垃圾桶数据
 
 		// 开场动画

@@ -7,7 +7,8 @@ using UnityEngine;
 /// The game's start and its shared state. Screens are children of UICamera, Scenes[(int)SceneName].
 /// Decisions:
 /// - isNew (tutorial pending): the account has no classic record (score 0) and this device keeps no
-///   classic round of it (PlayerPrefs "ClassicAccountID" is another account).
+///   classic round of it (PlayerPrefs "ClassicAccountID" is another account, ClassicCtrl's own test of a
+///   new account), so a kept round goes on without the tutorial.
 /// - IfLocal(key): the local (offline) guest's keys get "Local" appended; online accounts (guest,
 ///   QQ, WeChat) use the plain key.
 /// - Title video (PlayVideo): at most VideoMax (5) rewarded videos a day, counted in PlayerPrefs.
@@ -55,7 +56,7 @@ public class GameManager : MonoBehaviour
 	public static string LocalGuestAccountID;
 	public static string UserID = string.Empty;
 
-	public static int BuyRubbishNum, MaxNum, DailyGiftNum, DailyGiftTime, SkinTrialID, TrialTime, MySkinList, MySelectSkin;
+	public static int DailyGiftNum, DailyGiftTime, SkinTrialID, TrialTime, MySkinList, MySelectSkin;
 	public static int RemoteClassicRecord, RemoteStarNum, PicShareCount;
 	public static int ShareReward = 30;
 
@@ -76,7 +77,13 @@ public class GameManager : MonoBehaviour
 		GameEventManager.TriggerCheckData((int)id);
 	}
 
-	static int currentScore, opponentScore, rubbishNum, classicRecord, classisStarNum, currentStarNum, coinNum, battleRecord, battleWin,
+	// The Classic round's figures are kept as they change, under the keys ClassicCtrl.Initial reads back.
+	static void Keep(string key, int value)
+	{
+		if (SceneList.Contains(SceneName.Classic)) PlayerPrefs.SetInt(IfLocal(key), value);
+	}
+
+	static int buyRubbishNum, maxNum, currentScore, opponentScore, rubbishNum, classicRecord, classisStarNum, currentStarNum, coinNum, battleRecord, battleWin,
 		classicRank, battleRank, myGender, pkScore, pkWinCount, pkRank, myAge;
 	static string myName = string.Empty, myCity = string.Empty;
 	static Sprite headImage;
@@ -85,17 +92,19 @@ public class GameManager : MonoBehaviour
 	public static int CurrentScore
 	{
 		get { return currentScore; }
-		set { int gain = value - currentScore; Set(ref currentScore, value, DataID.CurrentScore); if (gain > 0 && SceneList.Contains(SceneName.Battle)) BattleCtrl.Instance.P2Hp -= gain; }
+		set { int gain = value - currentScore; Set(ref currentScore, value, DataID.CurrentScore); Keep("ClassicScore", value); if (gain > 0 && SceneList.Contains(SceneName.Battle)) BattleCtrl.Instance.P2Hp -= gain; }
 	}
 	public static int OpponentScore
 	{
 		get { return opponentScore; }
 		set { int gain = value - opponentScore; Set(ref opponentScore, value, DataID.OpponentScore); if (gain > 0 && SceneList.Contains(SceneName.Battle)) BattleCtrl.Instance.P1Hp -= gain; }
 	}
-	public static int RubbishNum { get { return rubbishNum; } set { Set(ref rubbishNum, value, DataID.RubbishNum); } }
+	public static int RubbishNum { get { return rubbishNum; } set { Set(ref rubbishNum, value, DataID.RubbishNum); Keep("ClassicRubbishNum", value); } }
+	public static int BuyRubbishNum { get { return buyRubbishNum; } set { buyRubbishNum = value; Keep("ClassicBuyRubbishNum", value); } }
+	public static int MaxNum { get { return maxNum; } set { maxNum = value; Keep("ClassicMaxNum", value); } }
 	public static int ClassicRecord { get { return classicRecord; } set { Set(ref classicRecord, value, DataID.ClassicRecord); } }
 	public static int ClassisStarNum { get { return classisStarNum; } set { Set(ref classisStarNum, value, DataID.ClassisStarNum); } }
-	public static int CurrentStarNum { get { return currentStarNum; } set { Set(ref currentStarNum, value, DataID.CurrentStarNum); } }
+	public static int CurrentStarNum { get { return currentStarNum; } set { Set(ref currentStarNum, value, DataID.CurrentStarNum); Keep("CurrentStarNum", value); } }
 	public static int CoinNum { get { return coinNum; } set { Set(ref coinNum, value, DataID.CoinNum); } }
 	public static string MyName { get { return myName; } set { Set(ref myName, value, DataID.MyName); } }
 	public static string MyCity { get { return myCity; } set { Set(ref myCity, value, DataID.MyCity); } }

@@ -14,7 +14,7 @@ public static class HTTPServer {
 	/// <summary> Called once when the next request ends (answered or failed), then cleared. </summary>
 	public static Action LsCallBack;
 
-	/// <summary> Guest login by machine id; the account is created on first sight (answer "isnew" 1). </summary>
+	/// <summary> Guest login by machine id; the account is created on first sight. </summary>
 	public static void RequestLogin(string accountId, Action<DataArgs> cb) { Request("login", cb, "id", accountId); }
 	public static void RequestEditInfo(string name, string gender, string age, Action<DataArgs> cb) { Request("editinfo", cb, "name", name, "gender", gender, "age", age); }
 	/// <summary> An account's profile; empty id: a random opponent's. </summary>

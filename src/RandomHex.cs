@@ -158,7 +158,7 @@ public class RandomHex : MonoBehaviour {
                     Appear(0, 2, -1);
                     break;
                 case 3:
-                    Appear(2, 2, 1);
+                    Appear(3, 1, 2);
                     break;
                 case 5:
                     Appear(3, 1, 2);

@@ -16,6 +16,8 @@ public class TipsCtrl : MonoBehaviour
 	// 显示tips
 	public void SetText(int id, int num = 0)
 	{
+		// 无网络提示不在登录界面显示（在点亮提示框之前返回）
+		if (id == (int)TipName.无互联网连接 && GameManager.SceneList.Contains(GameManager.SceneName.Login)) return;
 		if (CurrentID != id)
 		{
 			cg.gameObject.SetActive(true);
@@ -40,7 +42,6 @@ public class TipsCtrl : MonoBehaviour
 					t.text = "对不起，您的金币不足！";
 					break;
 				case TipName.无互联网连接:
-					if (GameManager.SceneList.Contains(GameManager.SceneName.Login)) return;
 					t.text = "亲！请检查您的网络";
 					break;
 				case TipName.网络状态不佳请稍后再试:

@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using StandIn;
 using Xunit;
 
@@ -31,7 +32,13 @@ public abstract class GameTest
 		{
 			foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			t.TypeInitializer?.Invoke(null, null);
+			if (t.TypeInitializer == null) continue;
+			// Invoke on a type initializer that already ran does nothing: call it through IL.
+			var dm = new DynamicMethod("", null, Type.EmptyTypes, t.Module, true);
+			var il = dm.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			dm.Invoke(null, null);
 		}
 		Program.Boot(online ? Server : null, online ? Server.Url : OfflineUrl, dataPath);
 		Engine.Errors.Clear();

@@ -40,6 +40,7 @@ namespace GameServer
 		public Dictionary<string, WXUser> WXUsers = new Dictionary<string, WXUser>();
 		public List<string> Tracking = new List<string>();
 		public int Port;
+		public long Shift;   // seconds added to the clock: the start's "wait" passes the game's time at once
 		public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
 		public const int TrialSeconds = 21600, GiftWait = 300, TrialMask = 2;
 		static readonly int[] GiftGold = { 10, 15, 20, 25, 35, 45, 65, 85 };
@@ -84,7 +85,7 @@ namespace GameServer
 					}
 					else body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(Answer(path, HttpUtility.ParseQueryString(query)), Opt));
 				}
-				try { c.Response.OutputStream.Write(body, 0, body.Length); c.Response.Close(); } catch { }
+				try { c.Response.ContentLength64 = body.Length; c.Response.OutputStream.Write(body, 0, body.Length); c.Response.Close(); } catch { }
 			}
 		}
 
@@ -92,7 +93,7 @@ namespace GameServer
 
 		object Answer(string path, NameValueCollection q)
 		{
-			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + Shift;
 			WXUser u;
 			if (path == "wx/oauth2/access_token")
 			{
@@ -113,7 +114,7 @@ namespace GameServer
 			{
 				// Guests log in by their machine id, QQ/WeChat accounts by their openid: that id is the account id.
 				string id = q["id"] ?? "";
-				r["isnew"] = Accounts.TryGetValue(id, out a) ? 0 : 1;
+				Accounts.TryGetValue(id, out a);
 				if (a == null && id != "")
 					Accounts[id] = a = new Account { userid = id, logintype = q["logintype"] ?? "Guest",
 						nickname = q["nickname"] ?? "游客" + (Accounts.Count + 1), gender = Int(q["gender"]) };
@@ -121,7 +122,8 @@ namespace GameServer
 			}
 			else Accounts.TryGetValue(q["uid"] ?? "", out a);
 
-			if (a != null && a.trialstart > 0 && now - a.trialstart >= TrialSeconds) EndTrial(a);
+			// A started trial's running second counts as spent: it never reads as the untouched TrialSeconds.
+			if (a != null && a.trialstart > 0 && now - a.trialstart >= TrialSeconds - 1) EndTrial(a);
 			bool ok = a != null && Do(path, q, a, r, now);
 			Rank();
 			if (path.EndsWith("rank"))
@@ -138,7 +140,7 @@ namespace GameServer
 			if (path.Contains("skintrial") && a != null)
 			{
 				r["skintrial"] = a.trialstart >= 0 ? TrialMask : 0;
-				r["trialtime"] = a.trialstart == 0 ? TrialSeconds : a.trialstart > 0 ? TrialSeconds - (now - a.trialstart) : 0;
+				r["trialtime"] = a.trialstart == 0 ? TrialSeconds : a.trialstart > 0 ? TrialSeconds - 1 - (now - a.trialstart) : 0;
 			}
 			r["status"] = ok ? 0 : 1;
 			if (!r.ContainsKey("player"))
@@ -206,7 +208,7 @@ namespace GameServer
 					r["pricecount"] = a.prices[type] = a.prices.GetValueOrDefault(type) + 1;
 					return true;
 				case "dailygift": case "getdailygift":
-					string today = DateTime.Now.ToString("yyyy-MM-dd");
+					string today = DateTimeOffset.FromUnixTimeSeconds(now).LocalDateTime.ToString("yyyy-MM-dd");
 					if (a.giftday != today) { a.giftday = today; a.giftnum = 0; a.giftnext = 0; }
 					if (path == "dailygift") return true;
 					if (a.giftnum >= 8 || now < a.giftnext) return false;

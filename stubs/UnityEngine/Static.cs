@@ -118,15 +118,19 @@ namespace UnityEngine
 	{
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
 		{
-			hitInfo = default;
+			RaycastHit hit = default;
 			float best = maxDistance; bool any = false;
 			direction = direction.normalized;
-			foreach (var g in Engine.AllLive())
+			// only the active parts of the world are walked (a walk over all objects made each frame slow)
+			void Walk(GameObject g)
 			{
-				if (!g.activeInHierarchy) continue;
-				foreach (var c in g.comps.OfType<BoxCollider>())
-					if (c.enabled && c.Intersect(origin, direction, out float d) && d <= best) { best = d; any = true; hitInfo = new RaycastHit { collider = c, distance = d, point = origin + direction * d }; }
+				if (!g.m_Active || g.destroyed) return;
+				foreach (var c in g.comps)
+					if (c is BoxCollider b && b.enabled && b.Intersect(origin, direction, out float d) && d <= best) { best = d; any = true; hit = new RaycastHit { collider = b, distance = d, point = origin + direction * d }; }
+				foreach (var t in g.transform.children) Walk(t.go);
 			}
+			foreach (var r in Engine.roots.ToList()) Walk(r);
+			hitInfo = hit;
 			return any;
 		}
 	}
