@@ -26,6 +26,7 @@ namespace StandIn
 		internal static List<Inv> invokes = new List<Inv>();
 		internal static Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		internal static string dataPath;
+		static bool madePath;
 		internal static System.Random random = new System.Random(1);
 		internal static int frame;
 		internal static float deltaTime, realStart;
@@ -44,7 +45,12 @@ namespace StandIn
 			Time = 0; deltaTime = 0; frame = 0; QuitRequested = false;
 			realStart = (float)System.Diagnostics.Stopwatch.GetTimestamp() / System.Diagnostics.Stopwatch.Frequency;
 			random = new System.Random(seed);
+			string old = Engine.dataPath;
+			bool oldMade = madePath;
+			madePath = dataPath == null || (oldMade && dataPath == old);
 			Engine.dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N"));
+			// a data folder the engine made goes with its world, unless the new start keeps it
+			if (oldMade && old != Engine.dataPath && Directory.Exists(old)) Directory.Delete(old, true);
 			Directory.CreateDirectory(Engine.dataPath);
 			PlayerPrefs.Load();
 		}
