@@ -111,7 +111,7 @@ public static class Program
 				default: Console.WriteLine("commands: tap PATH | type PATH TEXT | place ROW COL | rotate | key K | wait SECONDS | show | quit"); break;
 			}
 		}
-		catch (Exception e) when (!(e is OutOfMemoryException))
+		catch (Exception e)
 		{
 			Console.WriteLine("error: " + e.Message);
 		}

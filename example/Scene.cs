@@ -15,8 +15,7 @@ public static class Scene
 {
 	static tk2dSpriteCollectionData UIArt;
 	static tk2dSpriteCollectionData[] Skins;
-	static GameObject ev, gm;
-	static TextMesh giftTitle, giftShop;
+	static GameObject ev;
 
 	public static GameObject Build()
 	{
@@ -87,7 +86,7 @@ public static class Scene
 		var bi = Top("BI", typeof(BI));
 		var ads = Top("AdYuMiManager", typeof(AdYuMiManager));
 		ads.AddComponent<AdYuMiEventListener>();
-		gm = Top("GameManager", typeof(GameManager));
+		var gm = Top("GameManager", typeof(GameManager));
 		var g = gm.GetComponent<GameManager>();
 		g.UICamera = camera;
 		g.Icon = Pic();
@@ -179,7 +178,7 @@ public static class Scene
 		Data("Stars", title, D.ClassisStarNum, 0, 1.5f);
 		Data("PKScore", title, D.PKScore, 0, 1);
 		var titleGift = Gift(title, 2.4f, 1.2f, true);
-		giftTitle = Label("LeftTime", titleGift.gameObject, 0, -0.5f);
+		var giftTitle = Label("LeftTime", titleGift.gameObject, 0, -0.5f);
 		var mt = Go("Matching", title, 0, 0, false);
 		mt.AddComponent<CanvasGroup>();
 		var ma = mt.AddComponent<Matching>();
@@ -287,7 +286,7 @@ public static class Scene
 		Btn("Btn_Close", sb, 2.6f, 4.4f, shop, "Close");
 		Data("Coin", sb, D.CoinNum, 0, 4.4f);
 		var shopGift = Gift(sb, -2.2f, 4.4f, true);
-		giftShop = Label("LeftTime", shopGift.gameObject, 0, -0.5f);
+		var giftShop = Label("LeftTime", shopGift.gameObject, 0, -0.5f);
 		shopGift.gameObject.SetActive(false);
 		shc.Bt_Gift = new[] { titleGift, shopGift };
 		shc.tip = Go("tip", shop, 0, 0, false);

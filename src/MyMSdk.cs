@@ -6,6 +6,7 @@ using UnityEngine;
 /// object, where the activity's PayResult and OnWakeup answers arrive.
 /// Payment needs a QQ/WeChat account: a guest gets the shop's tip (OpenTip(1): sign in with WeChat).
 /// A wake-up through another channel than the stored login opens SyncTipCtrl.
+/// A cancelled QQ/WeChat sign-in (the activity's answer reaches MySocial and this alike) shows 授权失败.
 /// </summary>
 public class MyMSdk : MonoBehaviour
 {
@@ -72,6 +73,16 @@ public class MyMSdk : MonoBehaviour
 				a.Call("pay", (int)price);
 			}
 		}
+	}
+
+	void WXLoginResult(string s)
+	{
+		if (s.Split('|')[0] == "cancel") GameManager.Instance.Tips.SetText((int)TipName.授权失败);
+	}
+
+	void QQLoginResult(string s)
+	{
+		if (s.Split('|')[0] == "Cancel") GameManager.Instance.Tips.SetText((int)TipName.授权失败);
 	}
 
 	void PayResult(string s)

@@ -229,7 +229,6 @@ public class MySocial : MonoBehaviour
                 break;
             case "cancel":
                 Debug.Log("取消！");
-                GameManager.Instance.Tips.SetText((int)TipName.授权失败);
                 break;
             case "denied":
                 Debug.Log("拒绝！");
@@ -259,7 +258,6 @@ public class MySocial : MonoBehaviour
 			break;
 			case "Cancel":
 			Debug.Log("取消！");
-			GameManager.Instance.Tips.SetText((int)TipName.授权失败);
             break;
 			case "Error":
 			Debug.Log("错误！");

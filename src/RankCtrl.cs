@@ -100,7 +100,6 @@ public class RankCtrl : MonoBehaviour {
 		
 		HTTPServer.RequestWinRank (da => {
 			if (gameObject.activeSelf) {
-				foreach (Player p in da.Ranks) { p.PKrank = p.wincountrank; p.PKscore = p.wincount; }
 				StartCoroutine (AddBPlayer (da));
 				
 				ull.ContentLength = -da.Ranks.Count * ClearanceHeight;

@@ -172,29 +172,20 @@ public class AnalyticsTests : GameTest
 		Assert.True(File.Exists(src + "/sub/m.xml"));
 	}
 
-	static GameServer.Account IOSQQLogin(string gender)
-	{
-		Android.QQOpenId = "IOS_QQ_" + Guid.NewGuid().ToString("N");
-		Android.QQGender = gender;
-		ReceiveDataFromiOS.GetAuthorize();
-		Assert.True(Engine.RunUntil(() => GameManager.LocalAccountID == Android.QQOpenId && Shown.Contains("[Title]"), 5));
-		return Server.Accounts[Android.QQOpenId];
-	}
-
 	[Fact]
-	public void IOSQQSignInLogsTheAccountIn()
+	public void IOSQQSignInLogsTheAccountInWithItsGender()
 	{
-		var a = IOSQQLogin("男");
-		Assert.Contains("Name: QQ玩家", Shown);
-		Assert.Equal(("QQ", 1, Server.Url + "qq/head/0"), (a.logintype, a.gender, a.headimg));
+		foreach (var (g, n) in new[] { ("男", 1), ("女", 2), ("保密", 0) })
+		{
+			Android.QQOpenId = "IOS_QQ_" + Guid.NewGuid().ToString("N");
+			Android.QQGender = g;
+			ReceiveDataFromiOS.GetAuthorize();
+			Assert.True(Engine.RunUntil(() => GameManager.LocalAccountID == Android.QQOpenId && Shown.Contains("[Title]"), 5));
+			Assert.Contains("Name: QQ玩家", Shown);
+			var a = Server.Accounts[Android.QQOpenId];
+			Assert.Equal(("QQ", n, Server.Url + "qq/head/0"), (a.logintype, a.gender, a.headimg));
+		}
 		NoErrors();
-	}
-
-	[Fact]
-	public void IOSQQGenderMapsFemaleToTwoAndOtherToZero()
-	{
-		Assert.Equal(2, IOSQQLogin("女").gender);
-		Assert.Equal(0, IOSQQLogin("保密").gender);
 	}
 
 	[Fact]

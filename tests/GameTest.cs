@@ -22,7 +22,8 @@ public abstract class GameTest
 		return s;
 	}
 
-	protected GameTest() { Boot(); }
+	// the server's clock as no earlier test shifted it
+	protected GameTest() { Server.Shift = 0; Boot(); }
 
 	// Starts the game as a new process would: the game's statics back to their first values, a new
 	// world; dataPath keeps the PlayerPrefs and files of an earlier start.
@@ -43,6 +44,8 @@ public abstract class GameTest
 		Program.Boot(online ? Server : null, online ? Server.Url : OfflineUrl, dataPath);
 		Engine.Errors.Clear();
 		Engine.Run(1);
+		// a slow machine: the start's connection check still answering
+		Engine.RunUntil(() => GameManager.SceneList.Count > 0, 10);
 	}
 
 	protected static string Shown => Driver.Show();

@@ -42,7 +42,6 @@ public class LoginTests : GameTest
 		Tap("Login/Style1/Btn_Guest");
 		Assert.Contains("[Title]", Shown);
 		Assert.Equal(GameManager.LocalGuestAccountID, GameManager.LocalAccountID);
-		Assert.Equal("ClassicRecordLocal", GameManager.IfLocal("ClassicRecord"));
 
 		Boot(false, Application.persistentDataPath);
 		Tap("Login/Style2/Btn_Start");

@@ -1,6 +1,6 @@
 // Stand-in for Tencent's GCloud (Apollo) SDK: the message buffers the fragments in src derive from
 // (ActionBufferBase) and write to. Our own plain encoding: ints as 4 bytes big-endian, in the order
-// written; a message is its BeforeEncode part, then its WriteTo part.
+// written. Nothing in the game encodes or decodes a message, so only the hooks it overrides are here.
 using System.Buffers.Binary;
 using System.IO;
 
@@ -8,21 +8,6 @@ namespace GCloud
 {
     public abstract class ApolloBufferBase
     {
-        public void Encode(out byte[] data)
-        {
-            var writer = new ApolloBufferWriter();
-            BeforeEncode(writer);
-            WriteTo(writer);
-            data = writer.GetBufferData();
-        }
-
-        public void Decode(byte[] data)
-        {
-            var reader = new ApolloBufferReader(data);
-            BeforeDecode(reader);
-            ReadFrom(reader);
-        }
-
         // Hooks run before the body; a plain message has nothing there.
         protected virtual void BeforeEncode(ApolloBufferWriter writer) { }
         protected virtual void BeforeDecode(ApolloBufferReader reader) { }
@@ -41,8 +26,6 @@ namespace GCloud
             BinaryPrimitives.WriteInt32BigEndian(b, v);
             stream.Write(b, 0, 4);
         }
-
-        public byte[] GetBufferData() { return stream.ToArray(); }
     }
 
     public class ApolloBufferReader

@@ -38,9 +38,8 @@ namespace UnityEngine
 	{
 		Dictionary<string, Color> colors = new Dictionary<string, Color> { { "_Color", Color.white } };
 		public Material() { m_Name = "Default-Material"; }
-		public Material(Material source) { m_Name = source.m_Name; colors = new Dictionary<string, Color>(source.colors); }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-		public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : new Color(0, 0, 0, 0);
+		public Color GetColor(string name) => colors.GetValueOrDefault(name);
 		public void SetColor(string name, Color c) => colors[name] = c;
 	}
 
@@ -70,16 +69,14 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleCenter = 4 }
 
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public int fontSize;
 	}
 
 	// Orthographic camera over the 640x1136 screen (or its target texture).
@@ -111,43 +108,34 @@ namespace UnityEngine
 		bool playing;
 		public bool isPlaying => playing;
 		public void Play() => playing = true;
-		public void Stop() => playing = false;
 	}
 
 	public class AudioClip : Object
 	{
-		public float length { get; private set; }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-			new AudioClip { m_Name = name, length = (float)lengthSamples / frequency };
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { m_Name = name };
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public bool loop;
-		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
-		public void Play() => isPlaying = clip != null;
-		public void Stop() => isPlaying = false;
-		public void PlayOneShot(AudioClip c, float volumeScale = 1) => lastOneShot = c;
+		public void Play() { }
+		public void Stop() { }
+		public void PlayOneShot(AudioClip c, float volumeScale = 1) { }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum WrapMode { Once = 1, Loop = 2 }
 
-	// Keeps which clip was asked to play; no clip data, so it plays until stopped.
+	// Holds no clips: there is nothing to play.
 	public class Animation : Behaviour
 	{
 		public WrapMode wrapMode;
-		public string playing { get; private set; }
-		public bool isPlaying => playing != null;
-		public bool IsPlaying(string name) => playing == name;
-		public bool Play() { playing = ""; return true; }
-		public bool Play(string animation) { playing = animation; return true; }
-		public void Stop() => playing = null;
-		public void Stop(string name) { if (playing == name) playing = null; }
+		public bool Play() => false;
+		public bool Play(string animation) => false;
+		public void Stop() { }
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture : Object
 	{
@@ -164,26 +152,16 @@ namespace UnityEngine
 	// Pixels are not kept: a texture is its size; EncodeToPNG writes a valid blank PNG of that size.
 	public class Texture2D : Texture
 	{
-		public TextureFormat format;
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
-		// Reads the size from PNG or JPEG data; like Unity, other data gives an 8x8 texture and false.
+		// Reads the size from PNG data; like Unity, other data gives an 8x8 texture and false.
 		public bool LoadImage(byte[] data)
 		{
-			width = height = 8;
-			if (data == null || data.Length < 24) return false;
-			if (data[0] == 0x89 && data[1] == 'P') { width = BE(data, 16); height = BE(data, 20); return true; }
-			if (data[0] != 0xFF || data[1] != 0xD8) return false;
-			for (int i = 2; i + 9 < data.Length;)
-			{
-				if (data[i] != 0xFF) return false;
-				int m = data[i + 1], len = data[i + 2] << 8 | data[i + 3];
-				if (m >= 0xC0 && m <= 0xC3) { height = data[i + 5] << 8 | data[i + 6]; width = data[i + 7] << 8 | data[i + 8]; return true; }
-				i += 2 + len;
-			}
-			return false;
+			bool png = data.Length >= 24 && data[0] == 0x89 && data[1] == 'P';
+			width = png ? BE(data, 16) : 8; height = png ? BE(data, 20) : 8;
+			return png;
 		}
 		static int BE(byte[] d, int i) => d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3];
 
@@ -216,8 +194,7 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
 	}
 
 	public class CanvasGroup : Component

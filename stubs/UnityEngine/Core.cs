@@ -13,15 +13,13 @@ namespace UnityEngine
 		internal string m_Name = "";
 		internal bool destroyed;
 		static int nextId;
-		int id = ++nextId;
-		internal Object Copy() { var o = (Object)MemberwiseClone(); o.id = ++nextId; o.destroyed = false; return o; }
+		readonly int id = ++nextId;
 
 		public string name
 		{
-			get => this is Component c && c.go != null ? c.go.m_Name : m_Name;
+			get => this is Component c ? c.go.m_Name : m_Name;
 			set { if (this is Component c) c.go.m_Name = value; else m_Name = value; }
 		}
-		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object o) => o is Object b ? this == b : o == null && destroyed;
 		public override int GetHashCode() => id;
 
@@ -35,12 +33,7 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object obj) { }
 		public static Object FindObjectOfType(Type t) => Engine.AllLive().SelectMany(g => g.comps).FirstOrDefault(c => t.IsInstanceOfType(c) && c.go.activeInHierarchy);
 
-		public static Object Instantiate(Object original) => Engine.Clone(original, null, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation, null);
-		public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, null, null, parent);
-		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, position, rotation, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, null, null, parent);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
 	}
 
 	public sealed class GameObject : Object
@@ -50,15 +43,7 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
-		{
-			m_Name = name;
-			transform = new Transform { go = this };
-			comps.Add(transform);
-			Engine.roots.Add(this);
-			foreach (var t in components) AddComponent(t);
-		}
+		public GameObject(string name) : this(name, true) => Engine.roots.Add(this);
 		internal GameObject(string name, bool bare) { m_Name = name; transform = new Transform { go = this }; comps.Add(transform); }
 
 		public GameObject gameObject => this;
@@ -70,7 +55,6 @@ namespace UnityEngine
 			m_Active = value;
 			Engine.RefreshTree(this);
 		}
-		public bool CompareTag(string t) => tag == t;
 		public Collider collider => GetComponent<Collider>();
 		public Renderer renderer => GetComponent<Renderer>();
 		public Animation animation => GetComponent<Animation>();
@@ -91,17 +75,9 @@ namespace UnityEngine
 		public Component GetComponent(Type t) => comps.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public T[] GetComponents<T>() => comps.OfType<T>().Where(c => !((Object)(object)c).destroyed).ToArray();
-		public T GetComponentInChildren<T>() => (T)(object)Engine.Tree(this, false).Select(g => g.GetComponent(typeof(T))).FirstOrDefault(c => c != null);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Engine.Tree(this, includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(this, methodName, value, options);
-		public void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, options);
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			foreach (var g in Engine.Tree(this, false).ToList()) any |= Engine.Send(g, methodName, value, SendMessageOptions.DontRequireReceiver);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
 
 		// Active objects only; "a/b" is a path (a leading '/' means from a root).
 		public static GameObject Find(string name)
@@ -116,27 +92,21 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => Engine.AllLive().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
 	}
 
 	public class Component : Object
 	{
 		internal GameObject go;
 		public GameObject gameObject => go;
-		public Transform transform => go?.transform;
-		public string tag { get => go.tag; set => go.tag = value; }
+		public Transform transform => go.transform;
 		public bool CompareTag(string t) => go.tag == t;
 		public Collider collider => go.collider;
 		public Renderer renderer => go.renderer;
 		public Animation animation => go.animation;
 		public Rigidbody rigidbody => go.rigidbody;
-		public Component GetComponent(Type t) => go.GetComponent(t);
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -151,7 +121,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get => m_Parent; set => SetParent(value, true); }
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_Parent) return;
@@ -228,42 +197,27 @@ namespace UnityEngine
 		internal bool awoken, started, on;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine, null);
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			var m = Engine.FindMethod(GetType(), methodName, value != null ? 1 : 0) ?? Engine.FindMethod(GetType(), methodName, -1);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-			return Engine.StartCo(this, e, methodName);
-		}
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCo(c => c.owner == this && c.root == routine);
-		public void StopCoroutine(Coroutine routine) => Engine.StopCo(c => c == routine);
+		public Coroutine StartCoroutine(string methodName) => Engine.StartCo(this, (IEnumerator)Engine.FindMethod(GetType(), methodName, 0).Invoke(this, null), methodName);
+		// Stops only the coroutines started by this name, as in Unity.
 		public void StopCoroutine(string methodName) => Engine.StopCo(c => c.owner == this && c.name == methodName);
-		public void StopAllCoroutines() => Engine.StopCo(c => c.owner == this);
 
 		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Inv { owner = this, name = methodName, at = Engine.Time + time, rate = -1 });
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Inv { owner = this, name = methodName, at = Engine.Time + time, rate = repeatRate });
-		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
 		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.name == methodName);
-		public bool IsInvoking() => Engine.invokes.Any(i => i.owner == this);
-		public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.name == methodName);
 
-		public static void print(object message) => Debug.Log(message);
 	}
 
-	public class YieldInstruction { }
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator root;
 		internal string name;
-		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal float until;
 		internal int frame;
 		internal bool done;
 	}
-	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { internal Type type; public RequireComponent(Type t) { type = t; } }
@@ -271,6 +225,5 @@ namespace UnityEngine
 
 namespace AOT
 {
-	[AttributeUsage(AttributeTargets.Method)]
-	public sealed class MonoPInvokeCallbackAttribute : Attribute { public MonoPInvokeCallbackAttribute(Type type) { } }
+	public sealed class MonoPInvokeCallbackAttribute : Attribute { }
 }

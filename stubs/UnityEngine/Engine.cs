@@ -29,22 +29,22 @@ namespace StandIn
 		static bool madePath;
 		internal static System.Random random = new System.Random(1);
 		internal static int frame;
-		internal static float deltaTime, realStart;
-		internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), prev = new HashSet<KeyCode>(), now = new HashSet<KeyCode>();
-		internal static Vector3 mouse;
+		internal static float deltaTime;
+		internal static HashSet<KeyCode> pressed = new HashSet<KeyCode>(), prev = new HashSet<KeyCode>(), now = new HashSet<KeyCode>();
 		internal static List<string> clicks = new List<string>();
+		internal static Vector3 mouse;
+		static bool touching;
 		internal class Inv { public MonoBehaviour owner; public string name; public float at, rate; }
 
-		public static void Reset(string dataPath = null, int seed = 1)
+		public static void Reset(string dataPath = null)
 		{
 			if (Engine.dataPath != null) PlayerPrefs.Save();
 			foreach (var g in AllLive().ToList()) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear(); resources.Clear();
 			Log.Clear(); Errors.Clear(); GUIButtons.Clear(); clicks.Clear();
-			held.Clear(); pressed.Clear(); prev.Clear(); now.Clear(); mouse = Vector3.zero;
+			pressed.Clear(); prev.Clear(); now.Clear(); touching = false; mouse = Vector3.zero;
 			Time = 0; deltaTime = 0; frame = 0; QuitRequested = false;
-			realStart = (float)System.Diagnostics.Stopwatch.GetTimestamp() / System.Diagnostics.Stopwatch.Frequency;
-			random = new System.Random(seed);
+			random = new System.Random(1);
 			string old = Engine.dataPath;
 			bool oldMade = madePath;
 			madePath = dataPath == null || (oldMade && dataPath == old);
@@ -69,8 +69,8 @@ namespace StandIn
 		}
 
 		public static void PressKey(KeyCode k) => pressed.Add(k);
-		public static void SetKey(KeyCode k, bool down) { if (down) held.Add(k); else held.Remove(k); }
-		public static void SetMouse(Vector3 screenPos, bool down) { mouse = screenPos; SetKey(KeyCode.Mouse0, down); }
+		// A finger on the screen: Unity reports a touch as mouse button 0 at its position.
+		public static void SetTouch(Vector3 screenPos, bool down) { mouse = screenPos; touching = down; }
 		public static void ClickGUIButton(string text) => clicks.Add(text);
 
 		public static void Run(float seconds, float dt = 1 / 30f) { float end = Time + seconds - dt / 2; while (Time < end) Step(dt); }
@@ -83,15 +83,15 @@ namespace StandIn
 
 		public static void Step(float dt = 1 / 30f)
 		{
-			if (dataPath == null) Reset();
 			WWW.WaitFrame(dt);
 			frame++; Time += dt; deltaTime = dt;
-			prev = now; now = new HashSet<KeyCode>(held); now.UnionWith(pressed); pressed.Clear();
+			prev = now; now = pressed; pressed = new HashSet<KeyCode>();
+			if (touching) now.Add(KeyCode.Mouse0);
 			var live = behaviours.ToList();
-			foreach (var b in live) if (b.on && !b.started) { b.started = true; Call(b, "Start", null, false, true); }
+			foreach (var b in live) if (b.on && !b.started) { b.started = true; Call(b, "Start", null, false); }
 			foreach (var b in live) if (b.on && b.started) Call(b, "Update", null, false);
 			foreach (var co in coroutines.ToList())
-				if (!co.done && co.frame != frame && !(co.wait is WaitForEndOfFrame) && Ready(co)) Advance(co);
+				if (!co.done && co.frame != frame && Ready(co)) Advance(co);
 			foreach (var i in invokes.ToList())
 			{
 				if (i.at > Time + 1e-4f || !invokes.Contains(i)) continue;
@@ -99,11 +99,9 @@ namespace StandIn
 				if (i.rate > 0) i.at += i.rate; else invokes.Remove(i);
 				Call(i.owner, i.name, null, false);
 			}
-			foreach (var b in live) if (b.on && b.started) Call(b, "LateUpdate", null, false);
 			GUIButtons.Clear();
 			foreach (var b in live) if (b.on && b.started) Call(b, "OnGUI", null, false);
 			clicks.Clear();
-			foreach (var co in coroutines.ToList()) if (!co.done && co.wait is WaitForEndOfFrame) Advance(co);
 			foreach (var d in destroyQueue.ToList()) if (d.at <= Time + 1e-4f) { destroyQueue.Remove(d); DestroyNow(d.obj); }
 		}
 
@@ -114,20 +112,16 @@ namespace StandIn
 			if (methods.TryGetValue((t, name, args), out var m)) return m;
 			for (var bt = t; bt != null && m == null; bt = bt.BaseType)
 				m = bt.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(x => x.Name == name && (args < 0 || x.GetParameters().Length == args) && x.GetParameters().Length <= 1);
+					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
 			return methods[(t, name, args)] = m;
 		}
 
-		// Calls a message on a component; IEnumerator results of Start run as coroutines. True if a method was found.
-		internal static bool Call(Component c, string name, object arg, bool hasArg, bool coroutine = false)
+		// Calls a message on a component. True if a method was found.
+		internal static bool Call(Component c, string name, object arg, bool hasArg)
 		{
 			var m = (hasArg ? FindMethod(c.GetType(), name, 1) : null) ?? FindMethod(c.GetType(), name, 0);
 			if (m == null) return false;
-			try
-			{
-				var r = m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null);
-				if (coroutine && r is IEnumerator e) ((MonoBehaviour)c).StartCoroutine(e);
-			}
+			try { m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null); }
 			catch (TargetInvocationException e) { Report(e.InnerException); }
 			catch (ArgumentException e) { Report(e); }
 			return true;
@@ -173,7 +167,6 @@ namespace StandIn
 		{
 			if (!owner.go.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!"); return null; }
 			var co = new Coroutine { owner = owner, root = e, name = name };
-			co.stack.Push(e);
 			coroutines.Add(co);
 			Advance(co);
 			return co;
@@ -186,30 +179,18 @@ namespace StandIn
 		{
 			WaitForSeconds _ => Time >= co.until - 1e-4f,
 			WWW w => w.isDone,
-			Coroutine c => c.done,
 			_ => true,
 		};
+		// Runs to the next yield: null (next frame), WaitForSeconds or WWW.
 		static void Advance(Coroutine co)
 		{
 			co.frame = frame;
-			while (true)
-			{
-				var top = co.stack.Peek();
-				bool more;
-				try { more = top.MoveNext(); }
-				catch (Exception e) { Report(e); more = false; co.stack.Clear(); }
-				if (!more)
-				{
-					if (co.stack.Count > 0) co.stack.Pop();
-					if (co.stack.Count == 0) { co.done = true; coroutines.Remove(co); return; }
-					continue;
-				}
-				var y = top.Current;
-				if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
-				if (y is WaitForSeconds ws) co.until = Time + ws.seconds;
-				co.wait = y;
-				return;
-			}
+			bool more;
+			try { more = co.root.MoveNext(); }
+			catch (Exception e) { Report(e); more = false; }
+			if (!more) { co.done = true; coroutines.Remove(co); return; }
+			co.wait = co.root.Current;
+			if (co.wait is WaitForSeconds ws) co.until = Time + ws.seconds;
 		}
 
 		// ---- destroy ----
@@ -240,23 +221,15 @@ namespace StandIn
 		}
 
 		// ---- instantiate ----
-		internal static Object Clone(Object original, Vector3? pos, Quaternion? rot, Transform parent)
+		internal static Object Clone(Object original, Vector3 pos, Quaternion rot)
 		{
-			if (!(original is GameObject) && !(original is Component))
-			{
-				var a = original.Copy();
-				a.m_Name = original.m_Name + "(Clone)";
-				return a;
-			}
 			var srcGo = original is Component oc ? oc.go : (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			var copy = CloneTree(srcGo, map);
 			foreach (var kv in map) if (kv.Key is Component sc) CopyFields(sc, (Component)kv.Value, map);
 			copy.m_Name = srcGo.m_Name + "(Clone)";
-			Transform st = srcGo.transform, ct = copy.transform;
-			if (parent != null) { ct.m_Parent = parent; parent.children.Add(ct); if (parent.go.prefab) foreach (var g in Tree(copy, true)) g.prefab = true; }
-			else { roots.Add(copy); ct.localPosition = st.position; ct.localRotation = st.rotation; }
-			if (pos != null) { ct.position = pos.Value; ct.rotation = rot.Value; }
+			roots.Add(copy);
+			copy.transform.localPosition = pos; copy.transform.localRotation = rot;
 			foreach (var kv in map) if (kv.Value is MonoBehaviour mb) behaviours.Add(mb);
 			RefreshTree(copy);
 			return map[original];

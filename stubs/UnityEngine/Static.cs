@@ -2,7 +2,6 @@
 // PlayerPrefs, Resources, Input, Screen, Physics. Their state lives in StandIn.Engine.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -14,7 +13,6 @@ namespace UnityEngine
 	{
 		public static float time => Engine.Time;
 		public static float deltaTime => Engine.deltaTime;
-		public static float realtimeSinceStartup => (float)System.Diagnostics.Stopwatch.GetTimestamp() / System.Diagnostics.Stopwatch.Frequency - Engine.realStart;
 	}
 
 	public static class Random
@@ -24,7 +22,7 @@ namespace UnityEngine
 		public static float value => (float)Engine.random.NextDouble();
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Log }
 
 	public static class Debug
 	{
@@ -35,7 +33,6 @@ namespace UnityEngine
 			if (kind != "") Console.Error.WriteLine(s);
 		}
 		public static void Log(object message) => Write("", message);
-		public static void LogWarning(object message) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
 		public static void LogException(Exception e) => Write("Exception: ", e);
 	}
@@ -72,35 +69,27 @@ namespace UnityEngine
 		public static void Save() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(prefs));
 		static string Get(string key, char kind) => prefs.TryGetValue(key, out var v) && v[0] == kind ? v.Substring(2) : null;
 		public static int GetInt(string key, int defaultValue = 0) { var v = Get(key, 'i'); return v != null ? int.Parse(v) : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { var v = Get(key, 'f'); return v != null ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
 		public static void SetInt(string key, int value) => prefs[key] = "i:" + value;
-		public static void SetFloat(string key, float value) => prefs[key] = "f:" + value.ToString("R", CultureInfo.InvariantCulture);
 		public static void SetString(string key, string value) => prefs[key] = "s:" + value;
 		public static bool HasKey(string key) => prefs.ContainsKey(key);
 		public static void DeleteKey(string key) => prefs.Remove(key);
-		public static void DeleteAll() => prefs.Clear();
 	}
 
 	public static class Resources
 	{
 		public static Object Load(string path) => Engine.resources.TryGetValue(path, out var o) ? o : null;
-		public static Object Load(string path, Type type) => Load(path) is Object o && type.IsInstanceOfType(o) ? o : null;
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Mouse0 = 323, Mouse1, Mouse2,
+		Escape = 27, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0 = 323
 	}
 
 	public static class Input
 	{
 		public static bool GetKey(KeyCode k) => Engine.now.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => Engine.now.Contains(k) && !Engine.prev.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => !Engine.now.Contains(k) && Engine.prev.Contains(k);
 		public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
 		public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
 		public static Vector3 mousePosition => Engine.mouse;
@@ -109,9 +98,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Transform transform => collider?.transform;
 	}
 
 	public static class Physics
@@ -126,7 +112,7 @@ namespace UnityEngine
 			{
 				if (!g.m_Active || g.destroyed) return;
 				foreach (var c in g.comps)
-					if (c is BoxCollider b && b.enabled && b.Intersect(origin, direction, out float d) && d <= best) { best = d; any = true; hit = new RaycastHit { collider = b, distance = d, point = origin + direction * d }; }
+					if (c is BoxCollider b && b.enabled && b.Intersect(origin, direction, out float d) && d <= best) { best = d; any = true; hit = new RaycastHit { collider = b }; }
 				foreach (var t in g.transform.children) Walk(t.go);
 			}
 			foreach (var r in Engine.roots.ToList()) Walk(r);

@@ -21,8 +21,7 @@ namespace UnityEngine
 	{
 		public static Color color = Color.white, backgroundColor = Color.white;
 		public static GUISkin skin = new GUISkin();
-		public static bool Button(Rect position, string text) => Button(position, text, skin.button);
-		public static bool Button(Rect position, string text, GUIStyle style)
+		public static bool Button(Rect position, string text)
 		{
 			Engine.GUIButtons.Add(text);
 			return Engine.clicks.Remove(text);
@@ -44,9 +43,7 @@ namespace UnityEngine.UI
 	}
 	public class Image : Graphic
 	{
-		public Sprite sprite;
-		Sprite m_Override;
-		public Sprite overrideSprite { get => m_Override ?? sprite; set => m_Override = value; }
+		public Sprite overrideSprite;
 		public float fillAmount = 1;
 	}
 	public class Mask : Behaviour { }

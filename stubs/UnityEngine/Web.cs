@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
 		static readonly List<Task> pending = new List<Task>();
@@ -22,16 +22,13 @@ namespace UnityEngine
 		}
 		volatile bool done;
 		byte[] data = new byte[0];
-		public string url { get; }
 		public string error { get; private set; }
 		public bool isDone => done;
-		public byte[] bytes => data;
 		public string text => Encoding.UTF8.GetString(data);
 		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(data); return t; } }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			var task = Task.Run(async () =>
 			{
 				try
@@ -45,7 +42,6 @@ namespace UnityEngine
 			});
 			lock (pending) pending.Add(task);
 		}
-		public void Dispose() { }
 		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 	}
 }

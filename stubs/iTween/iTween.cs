@@ -2,7 +2,7 @@
 // tweens it in Update over Time.deltaTime and removes itself when done. Covers the calls the game
 // makes: MoveTo, ScaleTo, ScaleFrom, RotateTo, ValueTo (float), FadeTo, ShakePosition, Stop, Count,
 // Hash; keys time, speed, delay, easetype, position/x/y/z, scale, rotation, from, to, onupdate(target),
-// oncomplete(target/params). Without easetype a tween eases out exponentially (easeOutExpo).
+// oncomplete(target). Without easetype a tween eases out exponentially (easeOutExpo).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,10 +39,9 @@ public class iTween : MonoBehaviour
 	// Jumps to the given scale now and tweens back to the current one.
 	public static void ScaleFrom(GameObject target, Hashtable args)
 	{
-		Vector3 s = target.transform.localScale;
-		target.transform.localScale = Target(s, args, "scale");
 		args = (Hashtable)args.Clone();
-		args.Remove("x"); args.Remove("y"); args.Remove("z");
+		Vector3 s = target.transform.localScale;
+		target.transform.localScale = (Vector3)args["scale"];
 		args["scale"] = s;
 		ScaleTo(target, args);
 	}
@@ -98,7 +97,7 @@ public class iTween : MonoBehaviour
 		if (p < 1) return;
 		Dispose();
 		if (args.Contains("oncomplete"))
-			Target("oncompletetarget").SendMessage((string)args["oncomplete"], args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
+			Target("oncompletetarget").SendMessage((string)args["oncomplete"], null, SendMessageOptions.DontRequireReceiver);
 	}
 
 	GameObject Target(string key) => args.Contains(key) ? (GameObject)args[key] : gameObject;

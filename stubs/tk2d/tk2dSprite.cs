@@ -8,15 +8,7 @@ using UnityEngine;
 public class tk2dSpriteCollectionData : MonoBehaviour
 {
 	public string[] spriteNames = new string[0];
-
-	public int GetSpriteIdByName(string name, int defaultValue = 0)
-	{
-		int i = Array.IndexOf(spriteNames, name);
-		return i < 0 ? defaultValue : i;
-	}
 }
-
-public class tk2dSpriteDefinition { public string name; }
 
 [RequireComponent(typeof(MeshRenderer))]
 public class tk2dBaseSprite : MonoBehaviour
@@ -30,14 +22,10 @@ public class tk2dBaseSprite : MonoBehaviour
 	public int spriteId { get => _spriteId; set => _spriteId = Mathf.Clamp(value, 0, collection.spriteNames.Length - 1); }
 	public Color color { get => _color; set => _color = value; }
 	public Vector3 scale { get => _scale; set => _scale = value; }
-	public tk2dSpriteDefinition CurrentSprite => new tk2dSpriteDefinition { name = collection.spriteNames[_spriteId] };
-
-	public void SetSprite(int newSpriteId) => spriteId = newSpriteId;
-
 	public bool SetSprite(string spriteName)
 	{
-		int id = collection.GetSpriteIdByName(spriteName, -1);
-		if (id != -1) SetSprite(id);
+		int id = Array.IndexOf(collection.spriteNames, spriteName);
+		if (id != -1) spriteId = id;
 		else Debug.LogError("SetSprite - Sprite not found in collection: " + spriteName);
 		return id != -1;
 	}
@@ -59,7 +47,7 @@ public class tk2dClippedSprite : tk2dBaseSprite
 }
 
 // A clip: sprite names of the sprite's collection shown at fps; a clip that does not loop stops on
-// its last frame after frames.Length / fps seconds.
+// its last frame after frames.Length / fps seconds. Play() plays the current or else the first clip.
 [Serializable]
 public class tk2dSpriteAnimationClip
 {
@@ -72,14 +60,12 @@ public class tk2dSpriteAnimationClip
 public class tk2dSpriteAnimator : MonoBehaviour
 {
 	public tk2dSpriteAnimationClip[] clips = new tk2dSpriteAnimationClip[0];
-	public int defaultClipId;
 	tk2dSpriteAnimationClip current;
 	float clipTime;
 
-	public bool Playing => current != null;
 	public bool IsPlaying(string name) => current != null && current.name == name;
 
-	public void Play() => Play(current ?? clips[defaultClipId]);
+	public void Play() => Play(current ?? clips[0]);
 	public void Play(string name) => Play(Array.Find(clips, c => c.name == name));
 	void Play(tk2dSpriteAnimationClip clip)
 	{

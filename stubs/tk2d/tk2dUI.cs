@@ -13,8 +13,7 @@ public struct tk2dUITouch
 public class tk2dUIManager : MonoBehaviour
 {
 	public static tk2dUIManager Instance;
-	[SerializeField] Camera uiCamera;
-	public Camera UICamera { get => uiCamera != null ? uiCamera : Camera.main; set => uiCamera = value; }
+	public Camera UICamera;
 
 	// Raised every frame after input is read; handlers read the pressed item's Touch.
 	public event Action OnInputUpdate;
@@ -34,7 +33,6 @@ public class tk2dUIItem : MonoBehaviour
 	public string SendMessageOnDownMethodName = "";
 	public string SendMessageOnUpMethodName = "";
 	public string SendMessageOnClickMethodName = "";
-	public string SendMessageOnReleaseMethodName = "";
 	tk2dUITouch touch;
 	bool isPressed;
 
@@ -53,23 +51,26 @@ public class tk2dUIItem : MonoBehaviour
 		if (isPressed || !gameObject.activeInHierarchy || (c != null && !c.enabled)) return;
 		isPressed = true;
 		touch = new tk2dUITouch(screenPos);
+		StandIn.Engine.SetTouch(screenPos, true);
 		DoSendMessage(SendMessageOnDownMethodName);
 	}
 
 	public void SimulateMove(Vector2 screenPos)
 	{
-		if (isPressed) touch = new tk2dUITouch(screenPos);
+		if (!isPressed) return;
+		touch = new tk2dUITouch(screenPos);
+		StandIn.Engine.SetTouch(screenPos, true);
 	}
 
-	// Up, then Click when the touch ends over the item, then Release; nothing if the item went inactive.
+	// Up, then Click when the touch ends over the item; nothing if the item went inactive.
 	public void SimulateRelease(bool click = true)
 	{
 		if (!isPressed) return;
 		isPressed = false;
+		StandIn.Engine.SetTouch(touch.position, false);
 		if (!gameObject.activeInHierarchy) return;
 		DoSendMessage(SendMessageOnUpMethodName);
 		if (click) DoSendMessage(SendMessageOnClickMethodName);
-		DoSendMessage(SendMessageOnReleaseMethodName);
 	}
 
 	public void SimulateTap()
@@ -80,7 +81,7 @@ public class tk2dUIItem : MonoBehaviour
 }
 
 // Vertical scroll list: Value (0..1) moves contentContainer up over the part of ContentLength that
-// does not fit in VisibleAreaLength.
+// does not fit in visibleAreaLength.
 public class tk2dUIScrollableArea : MonoBehaviour
 {
 	public GameObject contentContainer;
@@ -89,7 +90,6 @@ public class tk2dUIScrollableArea : MonoBehaviour
 	[SerializeField] float percent;
 
 	public float ContentLength { get => contentLength; set { contentLength = value; Value = percent; } }
-	public float VisibleAreaLength { get => visibleAreaLength; set { visibleAreaLength = value; Value = percent; } }
 	public float Value
 	{
 		get => percent;
@@ -102,13 +102,9 @@ public class tk2dUIScrollableArea : MonoBehaviour
 	}
 }
 
-// A depth mask of size, centred on the object; Build makes the masked area (MaskRect, local units)
-// follow size.
+// A depth mask of size; Build remakes its mesh, and nothing is drawn here.
 public class tk2dUIMask : MonoBehaviour
 {
 	public Vector2 size = new Vector2(1, 1);
-	public Rect MaskRect { get; private set; }
-
-	public void Build() { MaskRect = new Rect(-size.x / 2, -size.y / 2, size.x, size.y); }
-	void Awake() { Build(); }
+	public void Build() { }
 }
