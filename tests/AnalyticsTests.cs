@@ -30,14 +30,6 @@ public class AnalyticsTests : GameTest
 
 	static T Read<T>(T t, string hex) where T : TBufferBase { t.ReadFrom(new TBufferReader(Convert.FromHexString(hex))); return t; }
 
-	static void EnterAsGuest()
-	{
-		Driver.Tap("Login/Style1/Btn_Guest");
-		Assert.True(Engine.RunUntil(() => Shown.Contains("GuestTip/Btn_Enter"), 5));
-		Driver.Tap("Login/GuestTip/Btn_Enter");
-		Assert.True(Engine.RunUntil(() => Shown.Contains("[Title]"), 5));
-	}
-
 	[Fact]
 	public void ClassicScreenEventsReachTheDataMasterLogAndReYun()
 	{

@@ -6,19 +6,13 @@ using Xunit;
 
 public class DialogTests : GameTest
 {
-	static void Tap(string path) => Assert.True(Driver.Tap(path), path);
-	static void Until(string text) => Assert.True(Engine.RunUntil(() => Shown.Contains(text), 5), text + " not in\n" + Shown);
-
 	// A guest with a record (no tutorial) on Title.
 	static GameServer.Account Title(int wincount = 0)
 	{
 		string id = GameManager.MachineAccountID;
 		var a = new GameServer.Account { userid = id, score = 10, wincount = wincount };
 		lock (Server) Server.Accounts[id] = a;
-		Tap("Login/Style1/Btn_Guest");
-		Until("GuestTip/Btn_Enter");
-		Tap("Login/GuestTip/Btn_Enter");
-		Until("[Title]");
+		EnterAsGuest();
 		return a;
 	}
 

@@ -51,4 +51,17 @@ public abstract class GameTest
 	protected static string Shown => Driver.Show();
 
 	protected static void NoErrors() => Assert.Empty(Engine.Errors.Select(e => e.ToString()));
+
+	protected static void Tap(string path) => Assert.True(Driver.Tap(path), path);
+	protected static void Until(Func<bool> c, float s = 5) => Assert.True(Engine.RunUntil(c, s), Shown);
+	protected static void Until(string text) => Assert.True(Engine.RunUntil(() => Shown.Contains(text), 5), text + " not in\n" + Shown);
+	protected static void Restart() => Boot(dataPath: UnityEngine.Application.persistentDataPath);
+
+	protected static void EnterAsGuest()
+	{
+		Tap("Login/Style1/Btn_Guest");
+		Until("GuestTip/Btn_Enter");
+		Tap("Login/GuestTip/Btn_Enter");
+		Until("[Title]");
+	}
 }

@@ -6,10 +6,6 @@ using Xunit;
 
 public class LoginTests : GameTest
 {
-	static void Tap(string path) => Assert.True(Driver.Tap(path), path);
-	static void Until(string text) => Assert.True(Engine.RunUntil(() => Shown.Contains(text), 5), text + " not in\n" + Shown);
-	static void Restart() => Boot(dataPath: Application.persistentDataPath);
-
 	[Fact]
 	public void GuestOnlineGetsItsServerAccountWithTheGuestTipOnlyTheFirstTime()
 	{

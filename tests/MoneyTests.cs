@@ -7,7 +7,6 @@ using Xunit;
 
 public class MoneyTests : GameTest
 {
-	static void Until(Func<bool> c, float s = 5) => Assert.True(Engine.RunUntil(c, s));
 	static bool At(GameManager.SceneName n) => GameManager.CurrentScene == n;
 	static int Gold(string id) => Server.Accounts[id].gold;
 	static int Calls(string m) => Android.Log.Count(l => l.StartsWith(m + "("));
@@ -35,8 +34,6 @@ public class MoneyTests : GameTest
 		Engine.Run(0.5f);
 		Driver.Tap("GiftDetail/Canvas/Tips/Btn_Get");
 	}
-
-	static void Restart() => Boot(dataPath: UnityEngine.Application.persistentDataPath);
 
 	[Fact]
 	public void ShopBuyAsksAGuestToSignInThenBillingAnswersUnpaid()

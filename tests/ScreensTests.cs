@@ -7,9 +7,6 @@ using Xunit;
 
 public class ScreensTests : GameTest
 {
-	static void Tap(string path) => Assert.True(Driver.Tap(path), path);
-	static void Until(Func<bool> c, float s = 5) => Assert.True(Engine.RunUntil(c, s), Shown);
-	static void Until(string text) => Until(() => Shown.Contains(text));
 	static GameServer.Account Me => Server.Accounts[GameManager.LocalAccountID];
 	static Transform Find(string path) => GameObject.Find("UICamera").transform.Find(path);
 	static string Text(Transform t, string path) => t.Find(path).GetComponent<TextMesh>().text;
