@@ -1,10 +1,14 @@
 // The start: the game-server stand-in on 127.0.0.1 (none with --offline), the game's settings pointed
 // at it, the scene built, then frames in real time (~30 fps) while typed commands come from stdin:
-//   tap PATH | type PATH TEXT | place ROW COL | rotate | key K | wait SECONDS | show | quit
+//   tap PATH | type PATH TEXT | place ROW COL | rotate | key K | wait SECONDS | wakeup QQ|WX | log | show | quit
+// --data FOLDER keeps the game's data (persistentDataPath) and the server's accounts there between
+// starts; without it the start's own data folder is removed at the end.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -15,9 +19,12 @@ public static class Program
 {
 	static GameServer.Server server;
 	static double waited;
+	static int androidSeen, trackingSeen, logSeen;
 
 	public static void Main(string[] args)
 	{
+		int d = Array.IndexOf(args, "--data");
+		string data = d >= 0 && d + 1 < args.Length ? Path.GetFullPath(args[d + 1]) : null;
 		string url;
 		if (args.Contains("--offline"))
 		{
@@ -30,10 +37,11 @@ public static class Program
 		else
 		{
 			server = new GameServer.Server();
+			if (data != null) server.SaveFile = Path.Combine(Directory.CreateDirectory(data).FullName, "server-accounts.json");
 			server.Start();
 			url = server.Url;
 		}
-		Boot(server, url);
+		Boot(server, url, data);
 
 		var lines = new BlockingCollection<string>();
 		new Thread(() =>
@@ -61,6 +69,7 @@ public static class Program
 		}
 		UnityEngine.PlayerPrefs.Save();
 		if (server != null) server.Stop();
+		if (data == null) Directory.Delete(UnityEngine.Application.persistentDataPath, true);
 	}
 
 	// The game's settings pointed at the server stand-in (its WeChat account made from the sign-in
@@ -108,7 +117,14 @@ public static class Program
 					// the server's clock passes the skipped time too
 					if (server != null) server.Shift = (long)(waited += s);
 					break;
-				default: Console.WriteLine("commands: tap PATH | type PATH TEXT | place ROW COL | rotate | key K | wait SECONDS | show | quit"); break;
+				case "wakeup": StandIn.Android.WakeUp(rest); Console.WriteLine("woken through " + rest); break;
+				case "log":
+					// what the outside received since the last log
+					Print("android: ", StandIn.Android.Log, ref androidSeen);
+					if (server != null) lock (server) Print("BI: ", server.Tracking, ref trackingSeen);
+					Print("Debug.Log: ", Engine.Log, ref logSeen);
+					break;
+				default: Console.WriteLine("commands: tap PATH | type PATH TEXT | place ROW COL | rotate | key K | wait SECONDS | wakeup QQ|WX | log | show | quit"); break;
 			}
 		}
 		catch (Exception e)
@@ -116,5 +132,10 @@ public static class Program
 			Console.WriteLine("error: " + e.Message);
 		}
 		return true;
+	}
+
+	static void Print(string label, List<string> lines, ref int seen)
+	{
+		for (; seen < lines.Count; seen++) Console.WriteLine(label + lines[seen]);
 	}
 }

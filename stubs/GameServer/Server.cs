@@ -1,5 +1,6 @@
 // Stand-in for the game's own server, WeChat's OAuth service and the BI tracking collector: one
-// HttpListener on 127.0.0.1 keeping accounts in memory. Game API: GET /<name>?uid=<account>&... answers
+// HttpListener on 127.0.0.1 keeping accounts in memory (and in SaveFile between runs, when set).
+// Game API: GET /<name>?uid=<account>&... answers
 // {"status":0|1, "player":{account}, "ranks":[...], figures...} (see HTTPServer in the game).
 // WeChat: /wx/oauth2/access_token?code= and /wx/userinfo?access_token=&openid=, answered from WXUsers.
 // BI: /tracking/?... is recorded in Tracking and answered "status:SECCESS".
@@ -7,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -41,6 +43,7 @@ namespace GameServer
 		public List<string> Tracking = new List<string>();
 		public int Port;
 		public long Shift;   // seconds added to the clock: the start's "wait" passes the game's time at once
+		public string SaveFile;   // the accounts are read from it at Start and written to it at Stop
 		public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
 		public const int TrialSeconds = 21600, GiftWait = 300, TrialMask = 2;
 		static readonly int[] GiftGold = { 10, 15, 20, 25, 35, 45, 65, 85 };
@@ -59,13 +62,19 @@ namespace GameServer
 				t.Stop();
 			}
 			Port = port;
+			if (SaveFile != null && File.Exists(SaveFile))
+				Accounts = JsonSerializer.Deserialize<Dictionary<string, Account>>(File.ReadAllText(SaveFile), Opt);
 			listener = new HttpListener();
 			listener.Prefixes.Add(Url);
 			listener.Start();
 			new Thread(Loop) { IsBackground = true }.Start();
 		}
 
-		public void Stop() { listener.Close(); }
+		public void Stop()
+		{
+			listener.Close();
+			lock (this) if (SaveFile != null) File.WriteAllText(SaveFile, JsonSerializer.Serialize(Accounts, Opt));
+		}
 
 		void Loop()
 		{
