@@ -1,5 +1,6 @@
 // The host's input, as a player gives it: taps on buttons, drags of the piece, keys, waiting, typing;
-// and Show, what the screen shows as text (the open screens' texts and buttons, the tip, the board).
+// and Show, what the screen shows as text (the open screens' texts and buttons, the tip, the board,
+// the easter eggs playing, the IMGUI buttons and labels drawn).
 using System;
 using System.Linq;
 using System.Text;
@@ -9,10 +10,10 @@ using StandIn;
 
 public static class Driver
 {
-	static Transform Cam => GameObject.Find("UICamera").transform;
+	static Transform Cam => GameObject.Find("UICamera")?.transform;
 	static Camera Camera => GameManager.Instance.UICamera;
 
-	static Transform Get(string path) => Cam.Find(path) ?? throw new ArgumentException("no object " + path);
+	static Transform Get(string path) => Cam?.Find(path) ?? throw new ArgumentException("no object " + path);
 
 	// A player reaches a button only while it shows: active, collider on, not scaled to nothing.
 	static bool Shown(Transform t) => t.gameObject.activeInHierarchy && t.lossyScale.x != 0 && t.lossyScale.y != 0;
@@ -34,9 +35,10 @@ public static class Driver
 		var t = Get(path);
 		var f = t.GetComponent<InputField>() ?? throw new ArgumentException("not an input field: " + path);
 		if (!Shown(t) || !f.enabled) return false;
-		f.text = text;
+		f.text = "";
+		f.Append(text);
 		var e = t.GetComponent<EndEdit>();
-		e.target.SendMessage(e.method, text);
+		e.target.SendMessage(e.method, f.text);
 		Engine.Step();
 		return true;
 	}
@@ -77,6 +79,15 @@ public static class Driver
 		return true;
 	}
 
+	// Clicks the IMGUI button drawn with that label (an OnGUI GUI.Button), then runs a frame.
+	public static bool Click(string label)
+	{
+		if (!Engine.GUIButtons.Contains(label)) return false;
+		Engine.ClickGUIButton(label);
+		Engine.Step();
+		return true;
+	}
+
 	public static void Key(string k)
 	{
 		Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true));
@@ -88,6 +99,9 @@ public static class Driver
 	public static string Show()
 	{
 		var sb = new StringBuilder();
+		if (Engine.GUIButtons.Count > 0) sb.AppendLine("gui buttons: " + string.Join(", ", Engine.GUIButtons));
+		foreach (var l in Engine.GUILabels) sb.AppendLine("gui label: " + l.Replace("\n", " "));
+		if (GameManager.Instance == null) return sb.ToString();
 		// the screens, then what shows over them (tutorial, tips)
 		foreach (var s in Cam.Cast<Transform>().OrderBy(t => Array.IndexOf(GameManager.Instance.Scenes, t.gameObject) is int i && i >= 0
 			? GameManager.SceneList.IndexOf((GameManager.SceneName)i) : 99))
@@ -96,6 +110,8 @@ public static class Driver
 			if (s.GetComponent<TipsCtrl>() != null) { foreach (var t in s.GetComponentsInChildren<Text>()) sb.AppendLine("tip: " + t.text.Replace("\n", " ")); continue; }
 			sb.AppendLine("[" + s.name + "]");
 			Texts(s, s, sb);
+			foreach (var g in s.GetComponentsInChildren<GameEggs>())
+				if (g.GetComponent<ParticleSystem>()?.isPlaying ?? iTween.Count(g.gameObject) > 0) sb.AppendLine("  egg: " + (EggsEnum)g.ID);
 			var buttons = s.GetComponentsInChildren<tk2dUIItem>().Where(Usable).Select(x => Path(s, x.transform)).ToArray();
 			if (buttons.Length > 0) sb.AppendLine("  buttons: " + string.Join(" ", buttons));
 		}

@@ -1,8 +1,9 @@
 // The start: the game-server stand-in on 127.0.0.1 (none with --offline), the game's settings pointed
 // at it, the scene built, then frames in real time (~30 fps) while typed commands come from stdin:
-//   tap PATH | type PATH TEXT | place ROW COL | rotate | key K | wait SECONDS | wakeup QQ|WX | log | show | quit
+//   tap PATH | type PATH TEXT | place ROW COL | rotate | click LABEL | key K | wait SECONDS | wakeup QQ|WX | log | show | quit
 // --data FOLDER keeps the game's data (persistentDataPath) and the server's accounts there between
-// starts; without it the start's own data folder is removed at the end.
+// starts; without it the start's own data folder is removed at the end. --sample builds the analytics
+// sample scene (TDMSample, MyTest) instead of the game.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -41,7 +42,7 @@ public static class Program
 			server.Start();
 			url = server.Url;
 		}
-		Boot(server, url, data);
+		Boot(server, url, data, args.Contains("--sample"));
 
 		var lines = new BlockingCollection<string>();
 		new Thread(() =>
@@ -74,7 +75,7 @@ public static class Program
 
 	// The game's settings pointed at the server stand-in (its WeChat account made from the sign-in
 	// stand-in's), then a new world with the scene: what the tests start from too.
-	public static void Boot(GameServer.Server server, string url, string dataPath = null)
+	public static void Boot(GameServer.Server server, string url, string dataPath = null, bool sample = false)
 	{
 		StandIn.Android.Reset();
 		HTTPServer.ServerUrl = url;
@@ -85,7 +86,7 @@ public static class Program
 			server.WXUsers[StandIn.Android.WXCode] = new GameServer.WXUser { openid = StandIn.Android.WXOpenId,
 				access_token = StandIn.Android.WXToken, nickname = "微信玩家", sex = 2, headimgurl = url + "wx/head/132" };
 		Engine.Reset(dataPath);
-		Scene.Build();
+		if (sample) Scene.BuildSample(); else Scene.Build();
 	}
 
 	// Runs one command and prints its output; false on quit.
@@ -110,6 +111,7 @@ public static class Program
 					Console.WriteLine(Driver.Place(n[0], n[1]) ? "placed" : "not placed");
 					break;
 				case "rotate": Console.WriteLine(Driver.Rotate() ? "rotated" : "cannot rotate now"); break;
+				case "click": Console.WriteLine(Driver.Click(rest) ? "clicked " + rest : rest + " is not drawn now"); break;
 				case "key": Driver.Key(rest); Console.WriteLine("key " + rest); break;
 				case "wait":
 					float s = float.Parse(rest, CultureInfo.InvariantCulture);
@@ -124,7 +126,7 @@ public static class Program
 					if (server != null) lock (server) Print("BI: ", server.Tracking, ref trackingSeen);
 					Print("Debug.Log: ", Engine.Log, ref logSeen);
 					break;
-				default: Console.WriteLine("commands: tap PATH | type PATH TEXT | place ROW COL | rotate | key K | wait SECONDS | wakeup QQ|WX | log | show | quit"); break;
+				default: Console.WriteLine("commands: tap PATH | type PATH TEXT | place ROW COL | rotate | click LABEL | key K | wait SECONDS | wakeup QQ|WX | log | show | quit"); break;
 			}
 		}
 		catch (Exception e)

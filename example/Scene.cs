@@ -113,8 +113,9 @@ public static class Scene
 		var lc = login.AddComponent<LoginCtrl>();
 		var s1 = Go("Style1", login);
 		var s2 = Go("Style2", login);
-		Btn("Btn_QQ", s1, -1.6f, -2.86f, gm, "LoginQQ", "");
-		Btn("Btn_WX", s1, 1.6f, -2.86f, gm, "LoginWX", "");
+		// Function.SwitchPlatform puts Btn_QQ at LoginBtnPos (1.6, -2.86), or at x 0 alone
+		Btn("Btn_QQ", s1, 1.6f, -2.86f, gm, "LoginQQ", "");
+		Btn("Btn_WX", s1, -1.6f, -2.86f, gm, "LoginWX", "");
 		Btn("Btn_Guest", s1, 0, -4.2f, login, "LoginGuest");
 		Btn("Btn_Start", s2, 0, -2.86f, login, "StartGame");
 		Btn("Btn_LoginOut", s2, 0, -4.2f, gm, "OpenReLogin", "");
@@ -354,6 +355,8 @@ public static class Scene
 		ds.NameMask = Go("NameMask", pb2).AddComponent<Mask>();
 		ds.EditorName = Input("Name", pb2, 0.6f, 3, pd, "NameEditorEnd");
 		ds.EditorAge = Input("Age", pb2, 0.6f, 2.4f, pd, "AgeEditorEnd");
+		ds.EditorAge.contentType = InputField.ContentType.IntegerNumber;
+		ds.EditorAge.characterLimit = 3;
 		Btn("Btn_Edit", ds.CommonMode = Go("CommonMode", pb2), 2, 3, pd, "EditorClick");
 		Btn("Btn_Check", ds.EditorMode = Go("EditorMode", pb2, 0, 0, false), 2, 3, pd, "CheckClick");
 		Data("City", pb2, D.MyCity, 0.6f, 1.8f);
@@ -425,6 +428,13 @@ public static class Scene
 
 		foreach (var top in new[] { lorvotec, music, bi, ads, eggs, uim, ev, cam, gm }) top.SetActive(true);
 		return cam;
+	}
+
+	// The analytics sample scene instead of the game: TDMSample's IMGUI buttons, MyTest's BI hotkeys
+	// and the BI object they report through.
+	public static void BuildSample()
+	{
+		foreach (var t in new[] { typeof(BI), typeof(TDMSample), typeof(MyTest) }) Top(t.Name, t).SetActive(true);
 	}
 
 	// ---- helpers ----

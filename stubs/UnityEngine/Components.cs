@@ -105,9 +105,10 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public Color startColor = Color.white;
-		bool playing;
-		public bool isPlaying => playing;
-		public void Play() => playing = true;
+		public float duration = 5;   // Unity's default; Play plays the system once, for its duration
+		float end = -1;
+		public bool isPlaying => Engine.Time < end;
+		public void Play() => end = Engine.Time + duration;
 	}
 
 	public class AudioClip : Object

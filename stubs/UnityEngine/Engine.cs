@@ -17,7 +17,7 @@ namespace StandIn
 		public static bool QuitRequested;
 		public static List<string> Log = new List<string>();
 		public static List<Exception> Errors = new List<Exception>();
-		public static List<string> GUIButtons = new List<string>();
+		public static List<string> GUIButtons = new List<string>(), GUILabels = new List<string>();
 
 		internal static List<GameObject> roots = new List<GameObject>();
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -41,7 +41,7 @@ namespace StandIn
 			if (Engine.dataPath != null) PlayerPrefs.Save();
 			foreach (var g in AllLive().ToList()) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear(); resources.Clear();
-			Log.Clear(); Errors.Clear(); GUIButtons.Clear(); clicks.Clear();
+			Log.Clear(); Errors.Clear(); GUIButtons.Clear(); GUILabels.Clear(); clicks.Clear();
 			pressed.Clear(); prev.Clear(); now.Clear(); touching = false; mouse = Vector3.zero;
 			Time = 0; deltaTime = 0; frame = 0; QuitRequested = false;
 			random = new System.Random(1);
@@ -99,7 +99,7 @@ namespace StandIn
 				if (i.rate > 0) i.at += i.rate; else invokes.Remove(i);
 				Call(i.owner, i.name, null, false);
 			}
-			GUIButtons.Clear();
+			GUIButtons.Clear(); GUILabels.Clear();
 			foreach (var b in live) if (b.on && b.started) Call(b, "OnGUI", null, false);
 			clicks.Clear();
 			foreach (var d in destroyQueue.ToList()) if (d.at <= Time + 1e-4f) { destroyQueue.Remove(d); DestroyNow(d.obj); }

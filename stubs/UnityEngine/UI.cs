@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI: IMGUI (GUI, GUIStyle) and uGUI (UnityEngine.UI Text, Image, InputField).
 // Nothing is drawn; GUI.Button records its text in Engine.GUIButtons and returns true when the host
-// clicked it (Engine.ClickGUIButton).
+// clicked it (Engine.ClickGUIButton); GUI.Label records its text in Engine.GUILabels.
 using StandIn;
 
 namespace UnityEngine
@@ -26,8 +26,8 @@ namespace UnityEngine
 			Engine.GUIButtons.Add(text);
 			return Engine.clicks.Remove(text);
 		}
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
+		public static void Label(Rect position, string text) => Engine.GUILabels.Add(text);
+		public static void Label(Rect position, string text, GUIStyle style) => Engine.GUILabels.Add(text);
 	}
 }
 
@@ -49,6 +49,17 @@ namespace UnityEngine.UI
 	public class Mask : Behaviour { }
 	public class InputField : Behaviour
 	{
+		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
 		public string text = "";
+		public ContentType contentType;
+		public int characterLimit;   // 0: no limit
+
+		// Typed characters, as Unity appends them: one past the limit, or that the content type refuses, is dropped.
+		public void Append(string input)
+		{
+			foreach (char c in input)
+				if ((characterLimit == 0 || text.Length < characterLimit)
+					&& (contentType != ContentType.IntegerNumber || (c >= '0' && c <= '9') || (c == '-' && text.Length == 0))) text += c;
+		}
 	}
 }
