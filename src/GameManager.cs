@@ -8,7 +8,8 @@ using UnityEngine;
 /// Decisions:
 /// - isNew (tutorial pending): the account has no classic record (score 0) and this device keeps no
 ///   classic round of it (PlayerPrefs "ClassicAccountID" is another account, ClassicCtrl's own test of a
-///   new account), so a kept round goes on without the tutorial.
+///   new account), so a kept round goes on without the tutorial; and Classic has not opened in this
+///   process (ClassicCtrl.Start begins the tutorial once), so a later new account plays without it.
 /// - IfLocal(key): the local (offline) guest's keys get "Local" appended; online accounts (guest,
 ///   QQ, WeChat) use the plain key.
 /// - Title video (PlayVideo): at most VideoMax (5) rewarded videos a day, counted in PlayerPrefs.
@@ -16,6 +17,8 @@ using UnityEngine;
 /// - ReLogin (log-out confirmation) opens from OpenReLogin, the message of Login/Style2's log-out button.
 /// - CreatMap's b: true builds the cells hidden (every caller passes false).
 /// - The connection (a GET of HTTPServer.ServerUrl) is checked at the start and every 5 s after.
+/// - CheckPunish (TitleCtrl.OnEnable, so also after the start's login) sends the stored PKPunish and Classic
+///   figures when connected; the Classic ones wait while TitleCtrl uploads a guest's changed record instead.
 /// </summary>
 public class GameManager : MonoBehaviour
 {
@@ -328,7 +331,7 @@ public class GameManager : MonoBehaviour
 		PicShareCount = p.picsharecount;
 		MySkinList = p.skinlist;
 		MySelectSkin = p.selectskin;
-		isNew = p.score == 0 && PlayerPrefs.GetString("ClassicAccountID") != LocalAccountID;
+		isNew = ClassicCtrl.Instance == null && p.score == 0 && PlayerPrefs.GetString("ClassicAccountID") != LocalAccountID;
 		HeadImage = null;
 		if (!string.IsNullOrEmpty(p.headimg))
 		{
@@ -364,5 +367,31 @@ public class GameManager : MonoBehaviour
 				Tips.SetText((int)TipName.获取担惊受怕补偿金币, gold);
 			});
 		});
+	}
+
+	/// <summary>
+	/// Sends what was kept until the server confirmed it: a Battle's PK change (a match left early: -30)
+	/// and a Classic end's score and stars; each key is deleted once confirmed.
+	/// </summary>
+	public void CheckPunish()
+	{
+		if (!isConnect) return;
+		if (PlayerPrefs.HasKey("PKPunish"))
+			HTTPServer.CheckPKInfo(PKScore + PlayerPrefs.GetInt("PKPunish"), da => {
+				if (da.Data["status"].ToString() != "0") return;
+				PKScore = da.dataPlayer.PKscore;
+				PKWinCount = da.dataPlayer.PKwincount;
+				PKRank = da.dataPlayer.PKrank;
+				PlayerPrefs.DeleteKey("PKPunish");
+			});
+		if (PlayerPrefs.HasKey("ClassicPunish") && !(LORVOTEC.IsGuest() && (ClassicRecord > RemoteClassicRecord || ClassisStarNum > RemoteStarNum)))
+			HTTPServer.RequestRefreshScore(PlayerPrefs.GetInt("ClassicPunish").ToString(), PlayerPrefs.GetInt("ClassicStarPunish").ToString(), null, da => {
+				if (da.Data["status"].ToString() != "0") return;
+				PlayerPrefs.DeleteKey("ClassicPunish");
+				PlayerPrefs.DeleteKey("ClassicStarPunish");
+				ClassicRecord = RemoteClassicRecord = da.dataPlayer.score;
+				ClassisStarNum = RemoteStarNum = da.dataPlayer.popstar;
+				ClassicRank = da.dataPlayer.scorerank;
+			});
 	}
 }

@@ -36,6 +36,7 @@ public class TitleCtrl : MonoBehaviour {
 
 		// 在提示出来之后打开弹框
 		GameManager.Instance.CheckLeapPay();
+		GameManager.Instance.CheckPunish();
 
 		//  如果成绩有变不检查惩罚，并且重新上传成绩
 		if(LORVOTEC.IsGuest() && GameManager.isConnect)

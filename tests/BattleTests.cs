@@ -171,4 +171,30 @@ public class BattleTests : GameTest
 		Assert.Contains("Board1/PKChange: " + UnityEngine.PlayerPrefs.GetInt("PKPunish"), f);
 		NoErrors();
 	}
+
+	[Fact]
+	public void AMatchLeftEarlyIsLostOnTitleAndAtTheNextStartAndAWonOneCountsOnce()
+	{
+		Login();
+		Fight();
+		Tap("Battle/Btn_Back");
+		Until("PKScore: 970");
+		Assert.Equal(970, Me.PKscore);
+		Fight();
+		Restart(); // the game closed during the match
+		Tap("Login/Style2/Btn_Start");
+		Until("PKScore: 940");
+		Assert.Equal(940, Me.PKscore);
+		Fight();
+		Driver.Key("S"); // won
+		Assert.True(Engine.RunUntil(() => GameManager.SceneList.Contains(S.Finish), 2));
+		Engine.Run(4);
+		int pk = Me.PKscore;
+		Assert.InRange(pk, 955, 969);
+		Tap("Finish/BattleBoard/Board1/Btn_Back");
+		Engine.Run(1);
+		Assert.Equal(pk, Me.PKscore);
+		Assert.Contains("PKScore: " + pk, Shown);
+		NoErrors();
+	}
 }

@@ -168,6 +168,24 @@ public class ScreensTests : GameTest
 	}
 
 	[Fact]
+	public void ATrialRunOutAwayFromTheSkinScreenEndsWhenItOpens()
+	{
+		Guest();
+		Until("ShowTrial: 免费试用");
+		Tap("Title/Btn_Skin");
+		Tap("Skin/Icons/1");
+		Tap("Skin/Btn_Skin");
+		Until(() => GameManager.SkinID == 1);
+		Tap("Skin/Btn_Close");
+		Server.Shift += 21700;
+		Tap("Title/Btn_Skin");
+		Until(() => GameManager.SkinID == 0 && Me.trialstart == -1, 2);
+		Assert.DoesNotContain("试用中", Shown);
+		Assert.Contains("Btn_Skin/Text: 已选择", Shown);
+		NoErrors();
+	}
+
+	[Fact]
 	public void TheInvitePageShowsTheLinkCopiesSharesAndGivesTheInviterReward()
 	{
 		Guest();

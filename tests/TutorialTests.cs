@@ -99,4 +99,29 @@ public class TutorialTests : GameTest
 		Assert.DoesNotContain("[Teach]", Shown);
 		NoErrors();
 	}
+
+	[Fact]
+	public void ASecondNewAccountInOneRunPlaysWithoutTheTutorial()
+	{
+		Login("Login/Style1/Btn_Guest");
+		PlayTutorial();
+		Tap("Classic/Btn_back");
+		Tap("Title/Btn_Shop");
+		Engine.Run(1);
+		Tap("Shop/board/6");
+		Server.Accounts.Remove(Android.WXOpenId);
+		Tap("Shop/tip/Btn_Yes"); // WeChat's sign-in: a new account
+		Until(() => GameManager.UserID != "");
+		UnityEngine.PlayerPrefs.SetInt("ClassicStyle", 0); // its first piece a single 1
+		UnityEngine.PlayerPrefs.SetInt("ClassicNum0", 1);
+		Tap("Title/Btn_Classic");
+		Engine.Run(1);
+		Assert.DoesNotContain("#", Shown);
+		GameManager.MapArray[4][3].Num = GameManager.MapArray[4][5].Num = 1;
+		Assert.True(Driver.Place(4, 4));
+		Engine.Run(0.5f);
+		Assert.Equal(2, GameManager.MapArray[4][4].Num);
+		Assert.Contains("Score: 2", Shown);
+		NoErrors();
+	}
 }

@@ -28,7 +28,7 @@ namespace GameServer
 		public int scorerank, PKrank, wincountrank;       // recomputed for every answer
 		public int invitegold;                            // gold got from players who entered this id
 		public string giftday = ""; public int giftnum; public long giftnext;   // daily gift
-		public long trialstart;                           // skin trial: 0 not started, -1 over
+		public long trialstart;                           // skin trial: 0 not started, -1 ended by the game
 		public Dictionary<string, int> prices = new Dictionary<string, int>();
 	}
 
@@ -131,8 +131,6 @@ namespace GameServer
 			}
 			else Accounts.TryGetValue(q["uid"] ?? "", out a);
 
-			// A started trial's running second counts as spent: it never reads as the untouched TrialSeconds.
-			if (a != null && a.trialstart > 0 && now - a.trialstart >= TrialSeconds - 1) EndTrial(a);
 			bool ok = a != null && Do(path, q, a, r, now);
 			Rank();
 			if (path.EndsWith("rank"))
@@ -151,7 +149,8 @@ namespace GameServer
 			if (path.Contains("skintrial") && a != null)
 			{
 				r["skintrial"] = a.trialstart >= 0 ? TrialMask : 0;
-				r["trialtime"] = a.trialstart == 0 ? TrialSeconds : a.trialstart > 0 ? TrialSeconds - 1 - (now - a.trialstart) : 0;
+				// A started trial's running second counts as spent; one over reads its last second, for the game to end it.
+				r["trialtime"] = a.trialstart == 0 ? TrialSeconds : a.trialstart > 0 ? Math.Max(1, TrialSeconds - 1 - (now - a.trialstart)) : 0;
 			}
 			r["status"] = ok ? 0 : 1;
 			if (!r.ContainsKey("player"))
