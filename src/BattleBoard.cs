@@ -230,6 +230,7 @@ public class BattleBoard : MonoBehaviour {
   		GameObject.Destroy(rt);  
 
    		byte[] bytes = screenShot.EncodeToPNG();  
+   		GameObject.Destroy(screenShot);
   		// The file name includes counter a, which is incremented each time the board is shown.
   		ShareCtrl.filename = Application.persistentDataPath + "/Screenshot" + ShareCtrl.a.ToString() + ".png";
   		System.IO.File.WriteAllBytes(ShareCtrl.filename, bytes); 

@@ -589,9 +589,8 @@ public class BattlePlayer : MonoBehaviour
             Battlerh.Initial();
             return;
         }
-        RhMoveTo(tm, SetSpeed, true);
-        // This stops the tween just started on the line above and resets the position.
         RhBack();
+        RhMoveTo(tm, SetSpeed, true);
     }
     private void RhBack()
     {

@@ -208,6 +208,8 @@ public class ClassicCtrl : MonoBehaviour {
 	public void GameOver () {
 		// Must be read before GameFinish, which relies on bo_Resurrection.
 		bo_Resurrection = PlayerPrefs.GetInt(GameManager.IfLocal("Resurrection")) == 1;
+		// The record before this round, for the new-record image and the first-record praise.
+		int record = GameManager.ClassicRecord;
 
 		// 返回上次上传分数前星星的数量，
 		int StarNum; // 应该上传的分数
@@ -230,13 +232,13 @@ public class ClassicCtrl : MonoBehaviour {
 		// refresh them.
 		if(LORVOTEC.IsGuest() && !GameManager.isConnect) {
 			GameManager.ClassicRecord = Mathf.Max(GameManager.ClassicRecord, GameManager.CurrentScore);
-			GameManager.ClassisStarNum += StarNum;
+			GameManager.ClassisStarNum = StarNum;
 		}
 
 		HTTPServer.RequestRefreshScore(GameManager.CurrentScore.ToString(), StarNum.ToString(), null, (DataArgs da) => {
 			if(da.Data["status"].ToString() == "0") {
 				// 提交成功，复活前惩罚无效化
-				if(GameManager.ClassicRecord == 0) { 
+				if(record == 0) { 
 					LORVOTEC.GoPrise();
 				}
 				PlayerPrefs.DeleteKey(GameManager.IfLocal("ClassicPunish"));
@@ -248,7 +250,7 @@ public class ClassicCtrl : MonoBehaviour {
 			}
 		});
 		// 显示新纪录贴图
-		if(GameManager.CurrentScore > GameManager.ClassicRecord) {
+		if(GameManager.CurrentScore > record) {
 			GameManager.ClassicRecord = GameManager.CurrentScore;
 			// 显示
 			ShareCtrl.bo_NewRecord = true;

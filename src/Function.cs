@@ -61,7 +61,7 @@ public class Function : MonoBehaviour {
 		{
 			if (File.Exists(d))
 			{
-				if(d.Contains("svn")) return;
+				if(d.Contains("svn")) continue;
 
 				FileInfo fi = new FileInfo(d);
 				// File.Delete throws on read-only files, so the attribute is cleared first.
@@ -72,7 +72,7 @@ public class Function : MonoBehaviour {
 			}
 			else
 			{
-				if(d.Contains("svn")) return;
+				if(d.Contains("svn")) continue;
 				DirectoryInfo d1 = new DirectoryInfo(d);			
 				// Directory.Delete(d) is not recursive and needs d empty, so non-empty folders are
 				// emptied first.
@@ -80,7 +80,8 @@ public class Function : MonoBehaviour {
 				{
 					DeleteFolder(d1.FullName);////递归删除子文件夹
 				}
-				Directory.Delete(d);
+				// A folder that keeps an svn entry stays.
+				if(d1.GetFileSystemInfos().Length==0) Directory.Delete(d);
 				
 			}
 		}
@@ -112,13 +113,13 @@ public class Function : MonoBehaviour {
 
             if (fsi is System.IO.FileInfo)          
              {
-				if (fsi.FullName.Contains("svn")) return;
+				if (fsi.FullName.Contains("svn")) continue;
                 // File.Copy does not overwrite, so an existing target file throws IOException.
                 File.Copy(fsi.FullName, destName);
              }
             else
              {
-				if (fsi.FullName.Contains("svn")) return;
+				if (fsi.FullName.Contains("svn")) continue;
                 Directory.CreateDirectory(destName);
                 CopyDirectory(fsi.FullName, destName);
             }

@@ -84,7 +84,7 @@ public class Hexagon : MonoBehaviour {
 	/// starts merging only when bo_Compose is set.
 	/// </summary>
 	public void CheckTarget(){
-		if(hit.collider != null && gameObject.activeSelf){
+		if(hit.collider != null && hit.collider.CompareTag("Hexagon") && gameObject.activeSelf){
 			var _cm = hit.collider.GetComponent<Map>();
 			_cm.Num = Num;
 			if(bo_Compose){

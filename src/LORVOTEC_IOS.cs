@@ -4,8 +4,8 @@ using System;
 public class LORVOTEC_IOS : MonoBehaviour{
 
     /// <summary>
-    /// Single slot for the reward callback. It is only replaced, never cleared, so it runs again on
-    /// every later completed video.
+    /// Single slot for the reward callback; a completed video takes it out before running it, so it
+    /// runs once.
     /// </summary>
     static Action finishtodo = null; 
     /// <summary>
@@ -99,15 +99,14 @@ public class LORVOTEC_IOS : MonoBehaviour{
             }
 
         };
-        // Share never writes icon.png. Only Share3 creates that file, so these image paths need a
-        // prior Share3 call.
+        // Every platform shares the result picture that ShareCtrl or BattleBoard captured.
         IOSSDK.SetShareCondition("1");
         Social.SetPlatformShareContent(Platform.SINA, text + url, ShareCtrl.filename, "六角拼拼", url);
-        Social.SetPlatformShareContent(Platform.WEIXIN_CIRCLE, null, Application.persistentDataPath + "/icon.png", "六角拼拼", null);
-        Social.SetPlatformShareContent(Platform.WEIXIN, null, Application.persistentDataPath + "/icon.png", "六角拼拼", null);
-        Social.SetPlatformShareContent(Platform.QZONE, text, Application.persistentDataPath + "/icon.png", "六角拼拼", url);
-        Social.SetPlatformShareContent(Platform.QQ, null, Application.persistentDataPath + "/icon.png", "六角拼拼", null);
-        Social.OpenShareWithImagePath(platforms, text, Application.persistentDataPath + "/icon.png", shareCallback);
+        Social.SetPlatformShareContent(Platform.WEIXIN_CIRCLE, null, ShareCtrl.filename, "六角拼拼", null);
+        Social.SetPlatformShareContent(Platform.WEIXIN, null, ShareCtrl.filename, "六角拼拼", null);
+        Social.SetPlatformShareContent(Platform.QZONE, text, ShareCtrl.filename, "六角拼拼", url);
+        Social.SetPlatformShareContent(Platform.QQ, null, ShareCtrl.filename, "六角拼拼", null);
+        Social.OpenShareWithImagePath(platforms, text, ShareCtrl.filename, shareCallback);
     }
 
     /// <summary>
@@ -164,8 +163,10 @@ public class LORVOTEC_IOS : MonoBehaviour{
         {
             //完成
             Debug.Log("视频播放完成，现在取下次视频");
-            if (finishtodo != null)
-                finishtodo();
+            Action todo = finishtodo;
+            finishtodo = null;
+            if (todo != null)
+                todo();
         }
     }
 

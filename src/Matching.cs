@@ -41,6 +41,7 @@ public class Matching : MonoBehaviour {
         BPHeadIm.overrideSprite = null;
         BPHeadIm2.overrideSprite = null;
         BPHeadIm3.overrideSprite = null;
+        LastHeadIM = null;
         Btn_Cancel.enabled = false;
         Matchingt = 0;
         // Target wait of 3 to 8 seconds before the match succeeds.

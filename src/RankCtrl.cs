@@ -13,6 +13,8 @@ public class RankCtrl : MonoBehaviour {
 	public Transform choose;
 	public static float StartHeight = -0.0625f;
 	public static float ClearanceHeight = -0.125f;
+	bool bo_WinRank; // the Battle list shows wins (ShowBattleRank2), not PK scores
+	int asked; // the last list asked for: only its answer is shown
 
 	void OnEnable () {
 		ShowClassicRank ();
@@ -22,7 +24,7 @@ public class RankCtrl : MonoBehaviour {
 	void ShowClassicRank () {
 		MyRank.text = "-----";
 		MyScore.text = "----";
-		StopCoroutine ("AddPlayer");
+		StopCoroutine ("AddBPlayer");
 		StopCoroutine ("SetHeadIm");
 		GameEventManager.TriggerClearAll ();
 		DateSetting.SetLocalPositionX (choose, -1.589f);
@@ -34,9 +36,10 @@ public class RankCtrl : MonoBehaviour {
 		ClassicContent.gameObject.SetActive (true);
 		BattleContent.gameObject.SetActive (false);
 		
+		int n = ++asked;
 		HTTPServer.RequestScoreRank (da => {
-			if (gameObject.activeSelf) {
-				StartCoroutine (AddCPlayer (da));
+			if (gameObject.activeSelf && n == asked) {
+				StartCoroutine ("AddCPlayer", da);
 				
 				ull.ContentLength = -da.Ranks.Count * ClearanceHeight;
 				GameManager.ClassicRank = da.dataPlayer.scorerank;
@@ -55,6 +58,7 @@ public class RankCtrl : MonoBehaviour {
 		MyRank.text = "-----";
 		MyScore.text = "----";
 		StopCoroutine ("AddCPlayer");
+		StopCoroutine ("AddBPlayer");
 		StopCoroutine ("SetHeadIm");
 		GameEventManager.TriggerClearAll ();
 		DateSetting.SetLocalPositionX (choose, 1.655f);
@@ -65,10 +69,12 @@ public class RankCtrl : MonoBehaviour {
 		ull.Value = 0;
 		ClassicContent.gameObject.SetActive (false);
 		BattleContent.gameObject.SetActive (true);
+		bo_WinRank = false;
 		
+		int n = ++asked;
 		HTTPServer.RequestPKRank (da => {
-			if (gameObject.activeSelf) {
-				StartCoroutine (AddBPlayer (da));
+			if (gameObject.activeSelf && n == asked) {
+				StartCoroutine ("AddBPlayer", da);
 
 				ull.ContentLength = -da.Ranks.Count * ClearanceHeight;
 				GameManager.PKRank = da.dataPlayer.PKrank;
@@ -87,6 +93,7 @@ public class RankCtrl : MonoBehaviour {
 		MyRank.text = "-----";
 		MyScore.text = "----";
 		StopCoroutine ("AddCPlayer");
+		StopCoroutine ("AddBPlayer");
 		StopCoroutine ("SetHeadIm");
 		GameEventManager.TriggerClearAll ();
 		DateSetting.SetLocalPositionX (choose, 1.655f);
@@ -97,10 +104,12 @@ public class RankCtrl : MonoBehaviour {
 		ull.Value = 0;
 		ClassicContent.gameObject.SetActive (false);
 		BattleContent.gameObject.SetActive (true);
+		bo_WinRank = true;
 		
+		int n = ++asked;
 		HTTPServer.RequestWinRank (da => {
-			if (gameObject.activeSelf) {
-				StartCoroutine (AddBPlayer (da));
+			if (gameObject.activeSelf && n == asked) {
+				StartCoroutine ("AddBPlayer", da);
 				
 				ull.ContentLength = -da.Ranks.Count * ClearanceHeight;
 				GameManager.BattleRank = da.dataPlayer.wincountrank;
@@ -164,7 +173,7 @@ public class RankCtrl : MonoBehaviour {
 					_rp.Set (p.scorerank, (int)p.gender, p.nickname, p.score);
 				} else {
 					_rp.transform.parent = BattleContent;
-					_rp.Set (p.PKrank, (int)p.gender, p.nickname, p.PKscore);
+					_rp.Set (bo_WinRank ? p.wincountrank : p.PKrank, (int)p.gender, p.nickname, bo_WinRank ? p.wincount : p.PKscore);
 				}
 			}
 			yield return 1;

@@ -30,8 +30,8 @@ public class ReceiveDataFromiOS : MonoBehaviour
     static void ReceiveQQDataFromiOS(String usid, String QQData)
     {
         Debug.Log("uqweioqweuuhu" + QQData);
-        // Removes every backslash before parsing, so an escaped \" inside a value becomes ".
-        QQData = QQData.Replace("\\", string.Empty);
+        // Data that is not JSON as it comes (its quotes escaped) has every backslash removed before parsing.
+        if (!(Json.Deserialize(QQData) is Dictionary<string, object>)) QQData = QQData.Replace("\\", string.Empty);
         Debug.Log(QQData);
         Dictionary<string, object> obj = Json.Deserialize(QQData) as Dictionary<string, object>;
         Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -117,14 +117,16 @@ public class ReceiveDataFromiOS : MonoBehaviour
     }
 
     /// <summary>
-    /// Only stores the reward callback. FinishYumiVideoCallBack runs it and does not clear it.
+    /// Only stores the reward callback. FinishYumiVideoCallBack takes it out and runs it once.
     /// </summary>
     public void YumiVideoPlay(System.Action a){
         finishYumiVideoCallBack = a;
     }
 
     public void FinishYumiVideoCallBack(){
-        if(finishYumiVideoCallBack!=null) finishYumiVideoCallBack (); //视频结束回调 用来发奖
+        Action a = finishYumiVideoCallBack;
+        finishYumiVideoCallBack = null;
+        if(a!=null) a (); //视频结束回调 用来发奖
     }
 
     /// <summary>

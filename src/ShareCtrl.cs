@@ -137,6 +137,7 @@ public class ShareCtrl : MonoBehaviour {
 		GameObject.Destroy(rt);
 		// 最后将这些纹理数据，成一个png图片文件
 		byte[] bytes = screenShot.EncodeToPNG();
+		GameObject.Destroy(screenShot);
 		filename = Application.persistentDataPath + "/Screenshot" + a.ToString () + ".png";
 		System.IO.File.WriteAllBytes(filename, bytes);
 	}

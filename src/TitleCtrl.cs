@@ -46,7 +46,7 @@ public class TitleCtrl : MonoBehaviour {
 				{
 					if (da.Data["status"].ToString() == "0")
 					{
-						if (GameManager.ClassicRecord == 0)
+						if (GameManager.RemoteClassicRecord == 0)
 						{
 							//第一次记录-可以弹出好评框
 							LORVOTEC.GoPrise();

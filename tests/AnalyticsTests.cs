@@ -62,6 +62,12 @@ public class AnalyticsTests : GameTest
 		Assert.Equal("report_pay o1 coin600 1 700 3 6.5 RMB Shop", string.Join(" ", l[3]));
 		Assert.Equal(new[] { "setEvent(E1,{level=3,皮肤=美食})", "setEvent(E2,null)", "setNLoginWithAccountID(u1,7,1.5.3,玩家,reyun_o,20)",
 			"setPayment(o1,3,CNY,6.5,6.5,coin,6,0)" }, Android.Log.Skip(Android.Log.Count - 4));
+
+		// a list's float, double, array, list and map elements, laid out as the typed writes lay them out
+		var w = new TBufferWriter();
+		w.Write(new List<object> { 1.5f, 2.5, new[] { 1, 2 }, new System.Collections.ArrayList { "a" }, new System.Collections.Hashtable { { "k", 3 } } });
+		Assert.Equal("00000005" + "3FC00000" + "4004000000000000" + "00000002" + "00000001" + "00000002" + "00000001" + "00000001" + "61" +
+			"00000001" + "00000001" + "6B" + "00000003", Convert.ToHexString(w.GetBufferData()));
 	}
 
 	[Fact]
@@ -143,7 +149,10 @@ public class AnalyticsTests : GameTest
 		Function.CreateFile(src, "a.txt", "two");
 		File.WriteAllText(src + "/sub/m.xml", "<manifest xmlns:android=\"http://schemas.android.com/apk/res/android\"><application>" +
 			"<meta-data android:name=\"C\" android:value=\"old\" /><meta-data android:name=\"K\" android:value=\"keep\" /></application></manifest>");
+		Directory.CreateDirectory(src + "/.svn");
+		File.WriteAllText(src + "/sub/x.svn", "");
 		Function.CopyDirectory(src, dst);
+		Assert.False(Directory.Exists(dst + "/.svn") || File.Exists(dst + "/sub/x.svn"));
 		Assert.Equal(new[] { "one", "two" }, Function.LoadFile(dst, "a.txt").Cast<string>());
 		Assert.Null(Function.LoadFile(dst, "none.txt"));
 
@@ -158,8 +167,9 @@ public class AnalyticsTests : GameTest
 		File.SetAttributes(dst + "/a.txt", FileAttributes.ReadOnly);
 		Function.DeleteFile(dst + "/a.txt");
 		Assert.False(File.Exists(dst + "/a.txt"));
+		Directory.CreateDirectory(dst + "/sub/.svn");
 		Function.DeleteFolder(dst);
-		Assert.Empty(Directory.GetFileSystemEntries(dst));
+		Assert.Equal(new[] { dst + "/sub", dst + "/sub/.svn" }, Directory.GetFileSystemEntries(dst, "*", SearchOption.AllDirectories).Order());
 		Assert.Equal("one\ntwo\n", File.ReadAllText(dir + "/b.txt"));
 		Assert.True(File.Exists(src + "/sub/m.xml"));
 	}
@@ -177,6 +187,12 @@ public class AnalyticsTests : GameTest
 			var a = Server.Accounts[Android.QQOpenId];
 			Assert.Equal(("QQ", n, Server.Url + "qq/head/0"), (a.logintype, a.gender, a.headimg));
 		}
+		// a quote in the nickname, escaped in the profile's JSON
+		Android.QQOpenId = "IOS_QQ_" + Guid.NewGuid().ToString("N");
+		Android.QQNick = "Q\"Q";
+		ReceiveDataFromiOS.GetAuthorize();
+		Until(() => GameManager.LocalAccountID == Android.QQOpenId);
+		Assert.Equal("Q\"Q", Server.Accounts[Android.QQOpenId].nickname);
 		NoErrors();
 	}
 

@@ -90,6 +90,26 @@ public class ClassicEndTests : GameTest
 	}
 
 	[Fact]
+	public void AGuestsRoundLostOfflineAddsItsStarsOnceWhenOnlineAgain()
+	{
+		PlayerPrefs.SetInt("CurrentStarNum", 2);
+		Keep(0, 2, 0, 4, Full((8, 4)));
+		Enter(stars: 5);
+		HTTPServer.ServerUrl = OfflineUrl;
+		Until(() => !GameManager.isConnect, 6);
+		Assert.True(Driver.Place(8, 4));
+		Engine.Run(7);
+		Tap("Finish/Share/Btn/Btn_Back");
+		Assert.Contains("Stars: 7", Shown);
+		HTTPServer.ServerUrl = Server.Url;
+		Until(() => GameManager.isConnect, 6);
+		Tap("Title/Btn_Classic");
+		Tap("Classic/Btn_back");
+		Until(() => Me.popstar == 7);
+		NoErrors();
+	}
+
+	[Fact]
 	public void BinsAreFreeThenBoughtTwiceThenUsedUpOrRefusedWithoutGold()
 	{
 		Enter(gold: 60);

@@ -7,9 +7,9 @@ using Xunit;
 public class ClassicTests : GameTest
 {
 	// An online guest whose server account has a record (so no tutorial), on the Classic screen.
-	internal static void Enter(int record = 10, int gold = 100, int gifts = 0)
+	internal static void Enter(int record = 10, int gold = 100, int gifts = 0, int stars = 0)
 	{
-		Server.Accounts[GameManager.MachineAccountID] = new GameServer.Account { userid = GameManager.MachineAccountID, score = record, gold = gold,
+		Server.Accounts[GameManager.MachineAccountID] = new GameServer.Account { userid = GameManager.MachineAccountID, score = record, gold = gold, popstar = stars,
 			giftday = System.DateTime.Now.ToString("yyyy-MM-dd"), giftnum = gifts };
 		Driver.Tap("Login/Style1/Btn_Guest");
 		Engine.RunUntil(() => GameManager.LocalAccountID == GameManager.MachineAccountID, 5);

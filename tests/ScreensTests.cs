@@ -43,7 +43,12 @@ public class ScreensTests : GameTest
 	{
 		Guest();
 		// in the top 100 of each list however many accounts earlier tests left (MyScore shows the login's figures)
-		lock (Server) { Me.nickname = Guid.NewGuid().ToString("N"); Me.score = Me.PKscore = Me.wincount = 99999; }
+		lock (Server)
+		{
+			Me.nickname = Guid.NewGuid().ToString("N"); Me.score = Me.PKscore = 99999; Me.wincount = 99998;
+			// rows enough that a list is still being filled a frame after its answer
+			for (int i = 0; i < 5; i++) Server.Accounts[Me.nickname + i] = new GameServer.Account { userid = Me.nickname + i };
+		}
 		Tap("Title/Btn_Rank");
 		string row = OwnRow("Classic");
 		Assert.Equal(Me.scorerank + " " + Me.nickname + " 99999", row);
@@ -54,8 +59,22 @@ public class ScreensTests : GameTest
 		Assert.Contains("MyScore: 1000", Shown);
 		Tap("Rank/Btn_ShowWins");
 		row = OwnRow("Battle");
-		Assert.Equal(Me.wincountrank + " " + Me.nickname + " 99999", row);
+		Assert.Equal(Me.wincountrank + " " + Me.nickname + " 99998", row);
 		Assert.Contains("MyRank: " + Me.wincountrank + "\n  MyScore: 0", Shown);
+		// the wins asked for while the PK rows still come in: the PK rows stop
+		Tap("Rank/Btn_ShowClassic");
+		Tap("Rank/Btn_ShowBattle");
+		Until(() => Find("Rank/Scroll/Content/Battle").childCount == 1);
+		Tap("Rank/Btn_ShowWins");
+		Assert.Equal(Me.wincountrank + " " + Me.nickname + " 99998", OwnRow("Battle"));
+		Engine.Run(1);
+		Assert.Equal(Math.Min(100, Server.Accounts.Count), Find("Rank/Scroll/Content/Battle").childCount);
+		// three tabs in one frame, before any answer: only the last one's answer shows, its rows once
+		foreach (var b in new[] { "Btn_ShowClassic", "Btn_ShowBattle", "Btn_ShowClassic" }) Find("Rank/" + b).GetComponent<tk2dUIItem>().SimulateTap();
+		Assert.False(Engine.RunUntil(() => Shown.Contains("MyScore: 1000"), 1));
+		Assert.Equal(Me.scorerank + " " + Me.nickname + " 99999", OwnRow("Classic"));
+		Engine.Run(4);
+		Assert.Equal(Math.Min(100, Server.Accounts.Count), Find("Rank/Scroll/Content/Classic").childCount);
 		Tap("Rank/Btn_Close");
 		Assert.DoesNotContain("[Rank]", Shown);
 		NoErrors();

@@ -109,6 +109,17 @@ namespace TDM
 			writer.Write (ByteConverter.ReverseEndian (l));
 		}
 		
+		// A float or double goes as the int or long of its bits, byte-swapped as they are.
+		public void Write (float f)
+		{
+			Write (BitConverter.SingleToInt32Bits (f));
+		}
+		
+		public void Write (double d)
+		{
+			Write (BitConverter.DoubleToInt64Bits (d));
+		}
+		
 		public void Write (byte[] buffer)
 		{
 			if (buffer != null) {
@@ -167,6 +178,24 @@ namespace TDM
 				Write (0);
 			}
 		}		
+		
+		// Arrays, lists and maps met as objects: laid out as Write<T>(List<T>) and Write<K,V>(Dictionary) lay them out.
+		public void Write (IList v)
+		{
+			Write (v.Count);
+			foreach (object e in v) {
+				Write (e);
+			}
+		}
+		
+		public void Write (IDictionary d)
+		{
+			Write (d.Count);
+			foreach (DictionaryEntry kv in d) {
+				Write (kv.Key);
+				Write (kv.Value);
+			}
+		}
 		
 		public void Write (TBufferBase ab)
 		{

@@ -137,8 +137,7 @@ namespace GameServer
 			{
 				Func<Account, int> key = path == "scorerank" ? x => x.scorerank : path == "pkrank" ? x => x.PKrank : x => x.wincountrank;
 				IEnumerable<Account> top = Accounts.Values.OrderBy(key).Take(100);
-				// The win ranking's rows carry the wins in PKrank/PKscore: the game shows them as it shows the PK ranking.
-				r["ranks"] = path != "winrank" ? top.ToList<object>() : top.Select(x => (object)new { x.userid, x.nickname, x.headimg, x.gender, x.logintype, PKrank = x.wincountrank, PKscore = x.wincount }).ToList();
+				r["ranks"] = top.ToList<object>();
 				ok = true;
 			}
 			if (path.Contains("dailygift") && a != null)

@@ -198,6 +198,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => Engine.StartCo(this, (IEnumerator)Engine.FindMethod(GetType(), methodName, 0).Invoke(this, null), methodName);
+		public Coroutine StartCoroutine(string methodName, object value) => Engine.StartCo(this, (IEnumerator)Engine.FindMethod(GetType(), methodName, 1).Invoke(this, new[] { value }), methodName);
 		// Stops only the coroutines started by this name, as in Unity.
 		public void StopCoroutine(string methodName) => Engine.StopCo(c => c.owner == this && c.name == methodName);
 
