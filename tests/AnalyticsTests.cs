@@ -207,6 +207,12 @@ public class AnalyticsTests : GameTest
 		LORVOTEC_IOS.Share3("六角拼拼", "text", new Texture2D(2, 2), "http://127.0.0.1/", () => shared++);
 		Engine.Run(0.2f);
 		Assert.Equal(1, shared);
+		// the plain share: the result picture on every platform
+		ShareCtrl.filename = Application.persistentDataPath + "/Screenshot1.png";
+		LORVOTEC_IOS.Share("text", "http://127.0.0.1/", () => shared++);
+		Engine.Run(0.2f);
+		Assert.Equal(2, shared);
+		Assert.All(Android.Log.Where(l => l.StartsWith("Social.")).TakeLast(6), l => Assert.Contains(ShareCtrl.filename, l));
 
 		LORVOTEC_IOS.ShowHZVideo(() => played++);
 		// as the ad SDK's listener calls it
