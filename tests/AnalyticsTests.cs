@@ -1,4 +1,4 @@
-// Jobs 19 (analytics), 22 (Function's helpers), 23 (the iOS bridges).
+// Analytics, Function's helpers and the iOS bridges.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Job 8: matching, the Battle against the computer opponent and its result board.
+// Matching, the Battle against the computer opponent and its result board.
 using System.Linq;
 using StandIn;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 6: Classic bins, game over, revive, Finish, restart and the kept round.
+// Classic bins, game over, revive, Finish, restart and the kept round.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 5: Classic play (drag, turn, place, merge, combo, explode) and the board's rules.
+// Classic play (drag, turn, place, merge, combo, explode) and the board's rules.
 using System.Linq;
 using StandIn;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 17, 18, 20, 21: Exit, ReLogin's neighbours SyncTip and VersionInfo, tips, easter eggs, ad events.
+// Exit, ReLogin's neighbours SyncTip and VersionInfo, tips, easter eggs, ad events.
 using System;
 using StandIn;
 using UnityEngine;

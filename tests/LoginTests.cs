@@ -1,4 +1,4 @@
-// Jobs 2-4: guest online and offline, QQ, WeChat, returning player, log out.
+// Guest online and offline, QQ, WeChat, returning player, log out.
 using System;
 using StandIn;
 using UnityEngine;

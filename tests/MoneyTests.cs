@@ -1,4 +1,4 @@
-// Jobs 11, 12, 13, 16: the shop and billing, the daily gift, share rewards, the title video.
+// The shop and billing, the daily gift, share rewards, the title video.
 using System;
 using System.IO;
 using System.Linq;

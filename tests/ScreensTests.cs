@@ -1,4 +1,4 @@
-// Jobs 9, 10, 14, 15: rankings, skins, the invite page, the profile.
+// Rankings, skins, the invite page, the profile.
 using System;
 using System.Linq;
 using StandIn;

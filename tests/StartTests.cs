@@ -1,4 +1,4 @@
-// Job 1: the game's start shows Login.
+// The game's start shows Login.
 using StandIn;
 using Xunit;
 

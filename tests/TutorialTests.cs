@@ -1,4 +1,4 @@
-// Job 7: the tutorial for a new player.
+// The tutorial for a new player.
 using System;
 using System.Linq;
 using StandIn;
