@@ -152,7 +152,7 @@ public class BattleBoard : MonoBehaviour {
 			{
 				BI.economy(GameManager.LocalAccountID, GameManager.ShareReward.ToString(), string.Empty, "earning", "PK对战", "分享奖励", "金币");
 				GameManager.CoinNum = da.dataPlayer.gold;
-				GameManager.Instance.Tips.SetText(1, GameManager.ShareReward);
+				GameManager.Instance.Tips.SetText((int)TipName.获得金币奖励, GameManager.ShareReward);
 				Reward.SetActive(false);
 				HTTPServer.RequestShareCount((DataArgs da2) =>
 				{
@@ -205,7 +205,7 @@ public class BattleBoard : MonoBehaviour {
 
 	void BtnDown()
 	{
-		MusicCtrl.Instance.Play(9, false);
+		MusicCtrl.Instance.Play(Music_Type.Btn_Down, false);
 	}
 	
 	void CaptureCamera(Camera camera, Rect rect)

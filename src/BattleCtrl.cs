@@ -162,7 +162,7 @@ public class BattleCtrl : MonoBehaviour {
             P2Hp -= InitHP / 5;
             Shake(Player2);
         }
-        GameManager.Instance.Tips.SetText(10, 0);
+        GameManager.Instance.Tips.SetText((int)TipName.连接中断已断开, 0);
         ChangeTurn();
     }
 
@@ -215,12 +215,12 @@ public class BattleCtrl : MonoBehaviour {
         if (UnityEngine.Random.value < 0.5f)
         {
             bo_MyTurn = true;
-            GameManager.Instance.Tips.SetText(12, 0);
+            GameManager.Instance.Tips.SetText((int)TipName.己方先手, 0);
         }
         else
         {
             bo_MyTurn = false;
-            GameManager.Instance.Tips.SetText(11, 0);
+            GameManager.Instance.Tips.SetText((int)TipName.对方先手, 0);
         }
     }
 
@@ -274,7 +274,7 @@ public class BattleCtrl : MonoBehaviour {
             }
             else
             {
-                GameManager.Instance.Tips.SetText(13, 0);
+                GameManager.Instance.Tips.SetText((int)TipName.对方退出, 0);
                 SuccessTime = 0;
                 GameOver(true);
             }
@@ -356,7 +356,7 @@ public class BattleCtrl : MonoBehaviour {
         }
         else
         {
-            GameManager.Instance.Tips.SetText(4, 0);
+            GameManager.Instance.Tips.SetText((int)TipName.金币不足, 0);
         }
     }
 
@@ -367,6 +367,6 @@ public class BattleCtrl : MonoBehaviour {
 
     void BtnDown()
     {
-        MusicCtrl.Instance.Play(9, false);
+        MusicCtrl.Instance.Play(Music_Type.Btn_Down, false);
     }
 }

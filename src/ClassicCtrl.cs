@@ -354,12 +354,12 @@ public class ClassicCtrl : MonoBehaviour {
 			});
 		}
 		else {
-			GameManager.Instance.Tips.SetText(4);
+			GameManager.Instance.Tips.SetText((int)TipName.金币不足);
 		}
 	}
 
 	void BtnDown() {
-		MusicCtrl.Instance.Play(9);
+		MusicCtrl.Instance.Play(Music_Type.Btn_Down);
 	}
 
 	// 垃圾桶
@@ -377,7 +377,7 @@ public class ClassicCtrl : MonoBehaviour {
 		// 满三个时垃圾桶数量自动加一个
 		else if(GameManager.BuyRubbishNum >= 2 && GameManager.RubbishNum == 0) {
 			GameEggsCtrl.instance.AddRubbishNum();
-            GameManager.Instance.Tips.SetText(7);
+            GameManager.Instance.Tips.SetText((int)TipName.本次游戏已全部使用完);
 		}
 		else {
 			if(GameManager.RubbishNum > 0) {
@@ -388,7 +388,7 @@ public class ClassicCtrl : MonoBehaviour {
 			}
 			else {
 				if(!GameManager.isConnect) { // 离线
-					GameManager.Instance.Tips.SetText(5);
+					GameManager.Instance.Tips.SetText((int)TipName.无互联网连接);
 				}
 				else {
 					// A purchase costs 30 coins and sets the count to 8; without enough coins the

@@ -167,7 +167,7 @@ public class DailyGift : MonoBehaviour
     {
         if (!GameManager.isConnect)
         {
-            GameManager.Instance.Tips.SetText(23);
+            GameManager.Instance.Tips.SetText((int)TipName.无互动);
         }
         else
         {
@@ -175,7 +175,7 @@ public class DailyGift : MonoBehaviour
             {
                 if (renderer.enabled)
                 {
-                    GameManager.Instance.Tips.SetText(16);
+                    GameManager.Instance.Tips.SetText((int)TipName.补偿金币);
                 }
             }
             else
@@ -206,7 +206,7 @@ public class DailyGift : MonoBehaviour
 
                     if (coin != 0)
                     {
-                        GameManager.Instance.Tips.SetText(1, coin);
+                        GameManager.Instance.Tips.SetText((int)TipName.获得金币奖励, coin);
                     }
 
 
@@ -271,13 +271,13 @@ public class DailyGift : MonoBehaviour
     {
         if (!GameManager.isConnect)
         {
-            GameManager.Instance.Tips.SetText(23);
+            GameManager.Instance.Tips.SetText((int)TipName.无互动);
         }
         else
         {
             if (GameManager.DailyGiftNum == 8)
             {
-                GameManager.Instance.Tips.SetText(24);
+                GameManager.Instance.Tips.SetText((int)TipName.VIDEOFINISH);
             }
             else
             {
@@ -292,7 +292,7 @@ public class DailyGift : MonoBehaviour
     {
         if (renderer.enabled)
         {
-            MusicCtrl.Instance.Play(9);
+            MusicCtrl.Instance.Play(Music_Type.Btn_Down);
         }
     }
 

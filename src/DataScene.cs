@@ -120,7 +120,7 @@ public class DataScene : MonoBehaviour {
         foreach(string str in DataManager.Sensitive) {
             if(s.Contains(str)) {
                 EditorName.text = LsName;
-                GameManager.Instance.Tips.SetText(19);
+                GameManager.Instance.Tips.SetText((int)TipName.发送失败);
                 return;
             }
         }
@@ -139,7 +139,7 @@ public class DataScene : MonoBehaviour {
 	}
 
 	void BtnDown() {
-		MusicCtrl.Instance.Play(9);
+		MusicCtrl.Instance.Play(Music_Type.Btn_Down);
 	}
 	void Close () {
 		GameManager.Instance.CloseScene(GameManager.CurrentScene);

@@ -13,7 +13,7 @@ public class ExitCtrl : MonoBehaviour {
 	}
 
 	void BtnDown() {
-		MusicCtrl.Instance.Play(9);
+		MusicCtrl.Instance.Play(Music_Type.Btn_Down);
 	}
 
 	void Exit() {

@@ -155,6 +155,6 @@ public class FinishCtrl : MonoBehaviour {
 	}
 
 	void BtnDown() {
-		MusicCtrl.Instance.Play(9);
+		MusicCtrl.Instance.Play(Music_Type.Btn_Down);
 	}
 }

@@ -61,7 +61,7 @@ public class LoginCtrl : MonoBehaviour {
 		}
 		//Guest with no action
 		else {
-			GameManager.Instance.Tips.SetText(5);
+			GameManager.Instance.Tips.SetText((int)TipName.无互联网连接);
 		}
 	}
 
@@ -93,7 +93,7 @@ public class LoginCtrl : MonoBehaviour {
 	}
 
 	void BtnDown() {
-		MusicCtrl.Instance.Play(9);
+		MusicCtrl.Instance.Play(Music_Type.Btn_Down);
 	}
 
 	void Update() {

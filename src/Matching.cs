@@ -225,6 +225,6 @@ public class Matching : MonoBehaviour {
 
     private void BtnDown()
     {
-        MusicCtrl.Instance.Play(9);
+        MusicCtrl.Instance.Play(Music_Type.Btn_Down);
     }
 }

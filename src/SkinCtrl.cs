@@ -350,7 +350,7 @@ public class SkinCtrl : MonoBehaviour {
 
 	private void BtnDown()
 	{
-		MusicCtrl.Instance.Play(9, false);
+		MusicCtrl.Instance.Play(Music_Type.Btn_Down, false);
 	}
 
 	private void Close()

@@ -14,7 +14,7 @@ public class SyncTipCtrl : MonoBehaviour {
         tip_t.text = MyMSdk.syncTip;
     }
 
-    private void BtnDown() { MusicCtrl.Instance.Play(9, false); }
+    private void BtnDown() { MusicCtrl.Instance.Play(Music_Type.Btn_Down, false); }
 
     private void Yes()
     {

@@ -113,12 +113,12 @@ public class TeachCtrl : MonoBehaviour {
                 HTTPServer.RequestUseGold(-100,delegate(DataArgs da) {
                     if(da.Data["status"].ToString()=="0"){
                         GameManager.CoinNum=da.dataPlayer.gold;
-                        GameManager.Instance.Tips.SetText(21, 0);
+                        GameManager.Instance.Tips.SetText((int)TipName.新手教程获得金币, 0);
                     }
                 });
                 
             }else{
-                GameManager.Instance.Tips.SetText(8, 0);
+                GameManager.Instance.Tips.SetText((int)TipName.请与对手友好游戏, 0);
             }     
 
 

@@ -95,7 +95,7 @@ public class TitleCtrl : MonoBehaviour {
 
 	private void BtnDown()
 	{
-		MusicCtrl.Instance.Play(9, false);
+		MusicCtrl.Instance.Play(Music_Type.Btn_Down, false);
 	}
 
 	/// <summary>

@@ -22,7 +22,7 @@ public class VersionCtrl : MonoBehaviour{
 
     private void Btn_Down()
     {
-        MusicCtrl.Instance.Play(9, false);
+        MusicCtrl.Instance.Play(Music_Type.Btn_Down, false);
     }
 
     private void Btn_GetReward()
