@@ -33,7 +33,7 @@ public class BattleBoard : MonoBehaviour {
 		Board1.SetActive(true);
 		Board2.SetActive(false);
 		// Increments the screenshot counter so each showing writes a new file name.
-		ShareCtrl.a++;
+		ShareCtrl.ScreenshotCount++;
 		Success.SetActive(false);
 		Fail.SetActive(false);
 		ShareGold.text = "金币\n+" + GameManager.ShareReward.ToString();
@@ -232,7 +232,7 @@ public class BattleBoard : MonoBehaviour {
    		byte[] bytes = screenShot.EncodeToPNG();  
    		GameObject.Destroy(screenShot);
   		// The file name includes counter a, which is incremented each time the board is shown.
-  		ShareCtrl.filename = Application.persistentDataPath + "/Screenshot" + ShareCtrl.a.ToString() + ".png";
+  		ShareCtrl.filename = Application.persistentDataPath + "/Screenshot" + ShareCtrl.ScreenshotCount.ToString() + ".png";
   		System.IO.File.WriteAllBytes(ShareCtrl.filename, bytes); 
 		Board1.SetActive(true);
 		Board2.SetActive(false);

@@ -23,7 +23,7 @@ public class BattlePlayer : MonoBehaviour
     private Map Target;
     private Vector3 offset;
     private bool bo_isRotation;
-    private Vector3 tm;
+    private Vector3 moveTarget;
     private int UseRubbishNum;
 
     //想要目标
@@ -552,11 +552,11 @@ public class BattlePlayer : MonoBehaviour
         }
     }
     /// <summary>
-    /// Only placement moves call RhSet on arrival; tm keeps the target so RhSet can retry.
+    /// Only placement moves call RhSet on arrival; moveTarget keeps the target so RhSet can retry.
     /// </summary>
     private void RhMoveTo(Vector3 target, float speed, bool bo_set = false)
     {
-        tm = target;
+        moveTarget = target;
         Battlerh.transform.SetLocalPositionZ(-1f);
         if (bo_set)
         {
@@ -580,7 +580,7 @@ public class BattlePlayer : MonoBehaviour
     }
     /// <summary>
     /// When every hex has found a cell the piece is committed; otherwise it snaps back and starts
-    /// the move to tm again.
+    /// the move to moveTarget again.
     /// </summary>
     private void RhSet()
     {
@@ -590,7 +590,7 @@ public class BattlePlayer : MonoBehaviour
             return;
         }
         RhBack();
-        RhMoveTo(tm, SetSpeed, true);
+        RhMoveTo(moveTarget, SetSpeed, true);
     }
     private void RhBack()
     {

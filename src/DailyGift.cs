@@ -263,7 +263,7 @@ public class DailyGift : MonoBehaviour
                 GiftDetailCtrl.tips_text = LeftTime.text + "分钟之后可领取" + coin_list[GameManager.DailyGiftNum] + "金币";
             }
         }
-        GiftDetailCtrl.RefreshTips2();
+        GiftDetailCtrl.RefreshTips();
     }
 
 

@@ -15,7 +15,7 @@ using UnityEngine;
 /// - Title video (PlayVideo): at most VideoMax (5) rewarded videos a day, counted in PlayerPrefs.
 /// - The Android back key (Escape) opens Exit on Login and Title when nothing is open over them.
 /// - ReLogin (log-out confirmation) opens from OpenReLogin, the message of Login/Style2's log-out button.
-/// - CreatMap's b: true builds the cells hidden (every caller passes false).
+/// - CreatMap's hidden: true builds the cells hidden (every caller passes false).
 /// - The connection (a GET of HTTPServer.ServerUrl) is checked at the start and every 5 s after.
 /// - CheckPunish (TitleCtrl.OnEnable, so also after the start's login) sends the stored PKPunish and Classic
 ///   figures when connected; the Classic ones wait while TitleCtrl uploads a guest's changed record instead.
@@ -216,7 +216,7 @@ public class GameManager : MonoBehaviour
 	/// <summary>
 	/// Rows Length .. 2*Length-1 .. Length around centre, as ShareCtrl lays out its copy.
 	/// </summary>
-	public void CreatMap(Vector3 centre, RandomHex rh, Transform parent, bool b)
+	public void CreatMap(Vector3 centre, RandomHex rh, Transform parent, bool hidden)
 	{
 		MapArray = new Map[Length * 2 - 1][];
 		Vector3 C = centre + new Vector3(-(Length - 1) / 2f * Clearance, Clearance / 2f * 1.71f * (Length - 1), 0);
@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour
 				m.Horizontal = j;
 				m.MapArray = MapArray;
 				m.rh = rh;
-				m.gameObject.SetActive(!b);
+				m.gameObject.SetActive(!hidden);
 				MapArray[i][j] = m;
 			}
 		}
@@ -286,8 +286,8 @@ public class GameManager : MonoBehaviour
 
 	public void LoginLocal()
 	{
-		string t = PlayerPrefs.GetString("LoginType");
-		LORVOTEC.AutoLogin(t == "QQ" ? Leap.ChannelType.QQ : t == "WX" ? Leap.ChannelType.Wechat : Leap.ChannelType.Guest);
+		string loginType = PlayerPrefs.GetString("LoginType");
+		LORVOTEC.AutoLogin(loginType == "QQ" ? Leap.ChannelType.QQ : loginType == "WX" ? Leap.ChannelType.Wechat : Leap.ChannelType.Guest);
 	}
 
 	public void LoginWX()

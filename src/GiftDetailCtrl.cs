@@ -8,7 +8,7 @@ public class GiftDetailCtrl : MonoBehaviour {
 	public static string coinNum_text;
 	public static string tips_text;
 	/// <summary>
-	/// Either "免费金币", "00:00" or a remaining-time string; it must be set before RefreshTips2 runs
+	/// Either "免费金币", "00:00" or a remaining-time string; it must be set before RefreshTips runs
 	/// with fewer than 8 claims.
 	/// </summary>
 	public static string leftTime; // 距离可领取时间，一个浮点数字 表示小时数
@@ -31,10 +31,10 @@ public class GiftDetailCtrl : MonoBehaviour {
 
 	void OnEnable()
 	{
-		RefreshTips2();
+		RefreshTips();
 	}
 
-	public static void RefreshTips2()
+	public static void RefreshTips()
 	{
 		if(coinNum_t) {
 			// Eight or more claims, or a negative count, shows 0 instead of going out of range.

@@ -15,7 +15,7 @@ public class Matching : MonoBehaviour {
     public Image ColorBoard;
 
     public Text MatchingTime, MatchingTime2;
-    float Matchingt, Matchingt2, waitTime;
+    float Matchingt, MatchingDuration, waitTime;
     private CanvasGroup CG;
 
     public Image BPHeadIm;
@@ -45,7 +45,7 @@ public class Matching : MonoBehaviour {
         Btn_Cancel.enabled = false;
         Matchingt = 0;
         // Target wait of 3 to 8 seconds before the match succeeds.
-        Matchingt2 = UnityEngine.Random.Range(3f,8f);
+        MatchingDuration = UnityEngine.Random.Range(3f,8f);
         bo_Match = true;
         MatchingTime.text = "00:00";
         MatchingTime2.text = "预计时间00:" + UnityEngine.Random.Range(5, 15).ToString("00");
@@ -127,7 +127,7 @@ public class Matching : MonoBehaviour {
         {
             if (bo_Match)
             {
-                if (Matchingt < Matchingt2)
+                if (Matchingt < MatchingDuration)
                 {
                     Matchingt += Time.deltaTime;
                 }

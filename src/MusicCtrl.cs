@@ -19,10 +19,10 @@ public class MusicCtrl : MonoBehaviour
 		Instance = this;
 	}
 
-	public void Play(int id, bool b = true)
+	public void Play(int id, bool oneShot = true)
 	{
 		AudioClip c = Clips[Mathf.Clamp(id, 0, Clips.Length - 1)];
-		if (b)
+		if (oneShot)
 		{
 			Effect.PlayOneShot(c);
 		}

@@ -71,34 +71,34 @@ public class MySocial : MonoBehaviour
 		}
 	}
 
-	public static void initTDAppCpa(string s1,string s2){
+	public static void initTDAppCpa(string appid,string channel){
 		using (AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 			using (AndroidJavaObject jb = jo.GetStatic<AndroidJavaObject> ("currentActivity")) {
-                jb.Call ("initTDAppCpa",s1,s2);
+                jb.Call ("initTDAppCpa",appid,channel);
 			}
 		}
 	}
 
-	public static void setWeixin(string s1,string s2){
+	public static void setWeixin(string appid,string secret){
 		using (AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 			using (AndroidJavaObject jb = jo.GetStatic<AndroidJavaObject> ("currentActivity")) {
-				jb.Call ("setWeixin",s1,s2);
+				jb.Call ("setWeixin",appid,secret);
 			}
 		}
 	}
 
-	public static void setSinaWeibo(string s1,string s2){
+	public static void setSinaWeibo(string appkey,string appsecret){
 		using (AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 			using (AndroidJavaObject jb = jo.GetStatic<AndroidJavaObject> ("currentActivity")) {
-				jb.Call ("setSinaWeibo",s1,s2);
+				jb.Call ("setSinaWeibo",appkey,appsecret);
 			}
 		}
 	}
 
-	public static void setQQZone(string s1,string s2){
+	public static void setQQZone(string appid,string appkey){
 		using (AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 			using (AndroidJavaObject jb = jo.GetStatic<AndroidJavaObject> ("currentActivity")) {
-				jb.Call ("setQQZone",s1,s2);
+				jb.Call ("setQQZone",appid,appkey);
 			}
 		}
 	}

@@ -16,7 +16,7 @@ public class RandomHex : MonoBehaviour {
 	public Hexagon[] mHex;
     public Vector3 StartPos;
 
-	private float end;
+	private float waited;
     public GameObject RubbishAnim;
     public GameObject rubbish1;
     public GameObject rubbish2;
@@ -91,9 +91,9 @@ public class RandomHex : MonoBehaviour {
     {
         if (chooseMap.Count > 0)
         {
-            foreach(var i in chooseMap)
+            foreach(var m in chooseMap)
             {
-                i.Bo_choose = false;
+                m.Bo_choose = false;
             }
             chooseMap.Clear();
         }
@@ -128,15 +128,15 @@ public class RandomHex : MonoBehaviour {
     /// </summary>
     IEnumerator WaitToAppear()
     {
-        end = 0;
+        waited = 0;
         BtnCtrl.collider.enabled = false;
         mHex[0].transform.localScale = Vector3.zero;
         mHex[1].transform.localScale = Vector3.zero;
         transform.eulerAngles = Vector3.zero;
         transform.position = StartPos;
-        while (!bo_CheckOver && end < 2f)
+        while (!bo_CheckOver && waited < 2f)
         {
-            end += 0.2f;
+            waited += 0.2f;
             yield return new WaitForSeconds(0.2f);
         }
         if (GameManager.isNew)

@@ -116,12 +116,12 @@ public class ReYunGame : MonoBehaviour
 	/// <param name="serverId">服务器ID</param>
 	/// <param name="level">角色等级</param>
 	/// <param name="rolename">角色名</param>
-	public void Game_Login(string account, Gender genders, string age, string serverId, int level, string rolename)
+	public void Game_Login(string account, Gender gender, string age, string serverId, int level, string rolename)
 	{
 		using (AndroidJavaClass jc = new AndroidJavaClass("com.reyun.sdk.ReYunGame"))
 		{
 			//设置用户性别
-			string str = Enum.GetName(typeof(Gender), genders);
+			string str = Enum.GetName(typeof(Gender), gender);
 			
 			// The Java call takes level second and gender and age last, so this order does not
 			// follow the C# parameters.
@@ -220,11 +220,11 @@ public class ReYunGame : MonoBehaviour
 			using (AndroidJavaClass jc = new AndroidJavaClass("com.reyun.sdk.ReYunGame"))
 			{
 				//创建一个HashMap对象
-				using (AndroidJavaObject hashmap1 = new AndroidJavaObject("java.util.HashMap"))
+				using (AndroidJavaObject hashmap = new AndroidJavaObject("java.util.HashMap"))
 				{
 					// Looks up HashMap.put once and calls it through raw JNI for every pair,
 					// avoiding a reflective lookup on each put.
-					IntPtr putMethod = AndroidJNIHelper.GetMethodID (hashmap1.GetRawClass(), "put",  
+					IntPtr putMethod = AndroidJNIHelper.GetMethodID (hashmap.GetRawClass(), "put",  
 				                                           "(Ljava/lang/Object;Ljava/lang/Object;)Ljava/lang/Object;");
 					// One args array is reused for every pair; each iteration overwrites both
 					// slots before the call.
@@ -234,20 +234,20 @@ public class ReYunGame : MonoBehaviour
 					{
 						// Each key and value is wrapped in a java.lang.String and disposed after
 						// the put, so local references do not pile up in large dictionaries.
-						using (AndroidJavaObject obj1 = new AndroidJavaObject("java.lang.String", item.Key))
+						using (AndroidJavaObject javaKey = new AndroidJavaObject("java.lang.String", item.Key))
 						{
-							using (AndroidJavaObject obj2 = new AndroidJavaObject("java.lang.String", item.Value))
+							using (AndroidJavaObject javaValue = new AndroidJavaObject("java.lang.String", item.Value))
 							{
-								args [0] = obj1;
-								args [1] = obj2;
-								AndroidJNI.CallObjectMethod(hashmap1.GetRawObject(), putMethod, AndroidJNIHelper.CreateJNIArgArray(args));
+								args [0] = javaKey;
+								args [1] = javaValue;
+								AndroidJNI.CallObjectMethod(hashmap.GetRawObject(), putMethod, AndroidJNIHelper.CreateJNIArgArray(args));
 							}
 						}
 					}
 					
 					// The map is disposed after this call returns, so the Java side must not keep
 					// the reference past setEvent.
-					jc.CallStatic("setEvent",new object[]{eventName, hashmap1});
+					jc.CallStatic("setEvent",new object[]{eventName, hashmap});
 				}
 			}
 		}

@@ -14,7 +14,7 @@ public class ShareCtrl : MonoBehaviour {
 
 	public GameObject Reward;
 	public UnityEngine.UI.Text ShareGold;
-	public static int a = 0;
+	public static int ScreenshotCount = 0;
 
 	public static bool bo_NewRecord = false;
 	private bool bo_reward = true;
@@ -56,7 +56,7 @@ public class ShareCtrl : MonoBehaviour {
 		bo_reward = true;
 		ShareGold.text = "金币\n+" + GameManager.ShareReward;
 		Reward.gameObject.SetActive (true);
-		a++;
+		ScreenshotCount++;
 		if (GameManager.SceneList.Contains (GameManager.SceneName.Classic)) {
 			if (bo_NewRecord) {
 				NewRecord.SetActive (true);
@@ -138,7 +138,7 @@ public class ShareCtrl : MonoBehaviour {
 		// 最后将这些纹理数据，成一个png图片文件
 		byte[] bytes = screenShot.EncodeToPNG();
 		GameObject.Destroy(screenShot);
-		filename = Application.persistentDataPath + "/Screenshot" + a.ToString () + ".png";
+		filename = Application.persistentDataPath + "/Screenshot" + ScreenshotCount.ToString () + ".png";
 		System.IO.File.WriteAllBytes(filename, bytes);
 	}
 	void BtnDown (){

@@ -83,8 +83,8 @@ public class ShopCtrl : MonoBehaviour {
 								if (da2.Data ["status"].ToString () == "0") {
 									GameManager.CoinNum = da2.dataPlayer.gold;
 									GameManager.Instance.Tips.SetText (Tip_type.BuyGold , BuyGold*2);
-									int a = LORVOTEC.TJPayChannel == 8 ? 3 : 2;
-									LORVOTEC.TJEventsPay ("unknow", "coin" + BuyGold, 1, GameManager.CoinNum , a, cnyNum, "RMB","Shop");
+									int payChannel = LORVOTEC.TJPayChannel == 8 ? 3 : 2;
+									LORVOTEC.TJEventsPay ("unknow", "coin" + BuyGold, 1, GameManager.CoinNum , payChannel, cnyNum, "RMB","Shop");
 								}
 							});
 						} else {
@@ -92,8 +92,8 @@ public class ShopCtrl : MonoBehaviour {
 								if (da2.Data ["status"].ToString () == "0") {
 									GameManager.CoinNum = da2.dataPlayer.gold;
 									GameManager.Instance.Tips.SetText (Tip_type.BuyGold , BuyGold);
-									int a = LORVOTEC.TJPayChannel == 8 ? 3 : 2;
-									LORVOTEC.TJEventsPay ("unknow", "coin" + BuyGold, 1, GameManager.CoinNum , a, cnyNum, "RMB","Shop");
+									int payChannel = LORVOTEC.TJPayChannel == 8 ? 3 : 2;
+									LORVOTEC.TJEventsPay ("unknow", "coin" + BuyGold, 1, GameManager.CoinNum , payChannel, cnyNum, "RMB","Shop");
 								}
 							});
 						}

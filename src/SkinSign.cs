@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class SkinSign : MonoBehaviour {
     public SkinCtrl.SkinType st;
-    private tk2dSprite SignType;
+    private tk2dSprite SignSprite;
 
     void Awake()
     {
-        SignType = GetComponent<tk2dSprite>();
+        SignSprite = GetComponent<tk2dSprite>();
     }
 
     void OnEnable()
@@ -22,21 +22,21 @@ public class SkinSign : MonoBehaviour {
 
     private void CheckSkinSign()
     {
-        SignType.renderer.enabled = true;
+        SignSprite.renderer.enabled = true;
         if (SkinCtrl.HaveSkin(st))
         {
-            SignType.spriteId = 24;
+            SignSprite.spriteId = 24;
         }
         else
         {
             if ((int)Mathf.Log(GameManager.SkinTrialID, 2) == (int)st)
             {
-                if (GameManager.SkinID != (int)st) SignType.spriteId = 26;
-                else SignType.spriteId = 25;
+                if (GameManager.SkinID != (int)st) SignSprite.spriteId = 26;
+                else SignSprite.spriteId = 25;
             }
             else
             {
-                SignType.renderer.enabled = false;
+                SignSprite.renderer.enabled = false;
             }
         }
     }
