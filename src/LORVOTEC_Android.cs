@@ -52,8 +52,7 @@ public class LORVOTEC_Android : MonoBehaviour {
 	public static void Share3(string title,string text,Texture2D icon,string url,Action cb) {			
 		// icon.png is written only when absent, so an existing file is shared as it is.
 		if (!File.Exists (Application.persistentDataPath + "/icon.png")) {
-			byte[] bytes;
-			bytes = icon.EncodeToPNG ();
+			byte[] bytes = icon.EncodeToPNG ();
 			File.WriteAllBytes (Application.persistentDataPath + "/icon.png",bytes);
 		}
 		

@@ -34,14 +34,12 @@ public class Map : MonoBehaviour {
 			return combo;
 		}
 		set{
-			// The popup appears only when the combo grows and is at least 2. The value is copied
-			// so the delayed call shows the combo of this step.
+			// The popup appears only when the combo grows and is at least 2.
 			if(combo < value &&  value > 1){
 				StartCoroutine(MyFunction.DelayDo(delegate() {
-					var _Combo = value;
 					var _AS = Instantiate(Resources.Load("AddScore"),transform.position,Quaternion.identity) as GameObject;
 					_AS.transform.localScale = transform.parent.localScale;
-					_AS.GetComponent<AddScore>().SetCombo(_Combo);
+					_AS.GetComponent<AddScore>().SetCombo(value);
 				},0.3f));
 			}
 			combo = value;
@@ -434,7 +432,7 @@ public class Map : MonoBehaviour {
 	public void GetMapExplode(Vector2 v2){
 		var x = (int)v2.x;
 		var y = (int)v2.y;
-		if(x >= 0 && x < GameManager.Length * 2 - 1 && y >= 0 && y < MapArray[(int)v2.x].Length && MapArray[x][y].Num != 0){
+		if(x >= 0 && x < GameManager.Length * 2 - 1 && y >= 0 && y < MapArray[x].Length && MapArray[x][y].Num != 0){
 			MapArray[x][y].Explode(Combo);
 		}
 	}
@@ -544,10 +542,10 @@ public class Map : MonoBehaviour {
 	/// destroyed. The clamp keeps the sprite name within 1 to 7 for cells at 0 or 8.
 	/// </summary>
 	private void InstantiateHex(){
-		h = Instantiate(hex,hex.transform.position,Quaternion.identity) as tk2dSprite;
-		h.transform.localScale = transform.parent.localScale;
-		h.SetSprite(GameManager.Instance.GetSkin(), Mathf.Clamp(Num,1,7).ToString());
-		iTween.ValueTo(h.gameObject,
+		fadeSprite = Instantiate(hex,hex.transform.position,Quaternion.identity) as tk2dSprite;
+		fadeSprite.transform.localScale = transform.parent.localScale;
+		fadeSprite.SetSprite(GameManager.Instance.GetSkin(), Mathf.Clamp(Num,1,7).ToString());
+		iTween.ValueTo(fadeSprite.gameObject,
 	               iTween.Hash(
 			"from",0,
 			"to",1,
@@ -556,15 +554,15 @@ public class Map : MonoBehaviour {
 			"onupdate","Disappear",
 			"onupdatetarget",this.gameObject)
 		);
-		h.gameObject.SetActive(true);
-		Destroy(h.gameObject,0.3f);
+		fadeSprite.gameObject.SetActive(true);
+		Destroy(fadeSprite.gameObject,0.3f);
 	}
 
 	private void Disappear(float value){
 		float scale = Mathf.Lerp(1f,1.5f,value);
 		float alpha = Mathf.Lerp(1f,0,value);
-		h.color = new Color(1,1,1,alpha);
-		h.scale = new Vector3(scale,scale,1);
+		fadeSprite.color = new Color(1,1,1,alpha);
+		fadeSprite.scale = new Vector3(scale,scale,1);
 	}
 
 	private void SetSkin(){
@@ -572,5 +570,5 @@ public class Map : MonoBehaviour {
 	}
 
 
-	private tk2dSprite h;
+	private tk2dSprite fadeSprite;
 }

@@ -120,9 +120,8 @@ public class SkinCtrl : MonoBehaviour {
 	/// <summary> 点击、选中皮肤 </summary>
 	private void Btn_ShowSkin(tk2dUIItem ui)
 	{
-		int i = int.Parse(ui.name);
 		//选中后显示相应的背景
-		ChooseID = i;
+		ChooseID = int.Parse(ui.name);
 	}
 
 	// 试用时间倒计时

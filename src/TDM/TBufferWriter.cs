@@ -248,8 +248,7 @@ namespace TDM
 			} else if (o is double){
 				Write ((double)o);
 			} else if (o is string) {
-				string str = o as string;
-				Write (str);
+				Write ((string)o);
 			} else if (o is TBufferBase) {
 				Write ((TBufferBase)o);
 			} else if (o is byte[]) {
