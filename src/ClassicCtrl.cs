@@ -127,7 +127,7 @@ public class ClassicCtrl : MonoBehaviour {
 		GameManager.MaxNum = PlayerPrefs.GetInt(GameManager.IfLocal("ClassicMaxNum"), 3);
 		GameManager.CurrentStarNum = PlayerPrefs.GetInt(GameManager.IfLocal("CurrentStarNum"), 0);
 		GameManager.CurrentScore = PlayerPrefs.GetInt(GameManager.IfLocal("ClassicScore"), 0);
-		GameManager.RubbishNum = PlayerPrefs.GetInt(GameManager.IfLocal("ClassicRubbishNum"), 3);
+		GameManager.RubbishNum = PlayerPrefs.GetInt(GameManager.IfLocal("ClassicRubbishNum"), DataManager.ClassicRubbishNumMax);
 
 		// 检查图标
 		CheckRBicon();
@@ -264,7 +264,7 @@ public class ClassicCtrl : MonoBehaviour {
 		PlayerPrefs.SetInt(GameManager.IfLocal("ClassicMaxNum"), 3);
 		PlayerPrefs.SetInt(GameManager.IfLocal("CurrentStarNum"), 0);
 		PlayerPrefs.SetInt(GameManager.IfLocal("ClassicScore"), 0);
-		PlayerPrefs.SetInt(GameManager.IfLocal("ClassicRubbishNum"), 3);
+		PlayerPrefs.SetInt(GameManager.IfLocal("ClassicRubbishNum"), DataManager.ClassicRubbishNumMax);
 		PlayerPrefs.SetInt(GameManager.IfLocal("Resurrection"), 1);
 		PlayerPrefs.SetInt(GameManager.IfLocal("LastStarNum"), 0);
 	}
@@ -277,7 +277,7 @@ public class ClassicCtrl : MonoBehaviour {
 		GameManager.MaxNum = 3;
 		GameManager.CurrentStarNum = 0;
 		GameManager.CurrentScore = 0;
-		GameManager.RubbishNum = 3;
+		GameManager.RubbishNum = DataManager.ClassicRubbishNumMax;
 
 		CheckRBicon();
 

@@ -125,7 +125,7 @@ public class TeachCtrl : MonoBehaviour {
             t.text=string.Empty;
 
             // The tutorial ends with the rubbish count set to 3.
-            GameManager.RubbishNum = 3;
+            GameManager.RubbishNum = ConfigXml.DataManager.ClassicRubbishNumMax;
 
             Btn_back.SetActive(true);
             GameManager.isNew = false;
@@ -286,7 +286,7 @@ public class TeachCtrl : MonoBehaviour {
     IEnumerator s5() {
         t.text = "点击使用垃圾桶";
         // Turns the pointer back on in case Close hid it.
-        O();
+        Open();
         BtnHex1.SetActive(false);
         Btn_Rubbish.SetActive(true);
         Finger.transform.localPosition = new Vector3(3.17f, -2.51f, -0.1f);
@@ -306,7 +306,7 @@ public class TeachCtrl : MonoBehaviour {
 
 
     /// <summary>
-    /// Hides the pointer and click effect and stops Update from showing them again until O is
+    /// Hides the pointer and click effect and stops Update from showing them again until Open is
     /// called.
     /// </summary>
     public void Close() {
@@ -315,7 +315,7 @@ public class TeachCtrl : MonoBehaviour {
         click.enabled=false;
     }
 
-    void O() {
+    void Open() {
         if (bo_Close) {
             bo_Close = false;
             Finger.enabled = true;
