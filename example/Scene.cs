@@ -87,18 +87,18 @@ public static class Scene
 		var ads = Top("AdYuMiManager", typeof(AdYuMiManager));
 		ads.AddComponent<AdYuMiEventListener>();
 		var gm = Top("GameManager", typeof(GameManager));
-		var g = gm.GetComponent<GameManager>();
-		g.UICamera = camera;
-		g.Icon = Pic();
-		g.MapPrefab = map;
-		g.Skins = Skins;
+		var manager = gm.GetComponent<GameManager>();
+		manager.UICamera = camera;
+		manager.Icon = Pic();
+		manager.MapPrefab = map;
+		manager.Skins = Skins;
 
 		// tips, debug panel, tutorial: overlays over the screens
 		var tips = Go("Tips", cam, 0, 0, true, 9);
-		g.Tips = tips.AddComponent<TipsCtrl>();
+		manager.Tips = tips.AddComponent<TipsCtrl>();
 		var tipBoard = Go("Board", tips, 0, 0, false);
-		g.Tips.cg = tipBoard.AddComponent<CanvasGroup>();
-		g.Tips.t = UIText("Text", tipBoard);
+		manager.Tips.cg = tipBoard.AddComponent<CanvasGroup>();
+		manager.Tips.t = UIText("Text", tipBoard);
 		Go("QA", cam, 0, 0, false, 9);
 		var teach = Go("Teach", cam, 0, 0, false, 9);
 		teach.AddComponent<Animation>();
@@ -179,7 +179,7 @@ public static class Scene
 		Data("Stars", title, D.ClassisStarNum, 0, 1.5f);
 		Data("PKScore", title, D.PKScore, 0, 1);
 		var titleGift = Gift(title, 2.4f, 1.2f, true);
-		var giftTitle = Label("LeftTime", titleGift.gameObject, 0, -0.5f);
+		var titleLeftTime = Label("LeftTime", titleGift.gameObject, 0, -0.5f);
 		var mt = Go("Matching", title, 0, 0, false);
 		mt.AddComponent<CanvasGroup>();
 		var ma = mt.AddComponent<Matching>();
@@ -287,7 +287,7 @@ public static class Scene
 		Btn("Btn_Close", sb, 2.6f, 4.4f, shop, "Close");
 		Data("Coin", sb, D.CoinNum, 0, 4.4f);
 		var shopGift = Gift(sb, -2.2f, 4.4f, true);
-		var giftShop = Label("LeftTime", shopGift.gameObject, 0, -0.5f);
+		var shopLeftTime = Label("LeftTime", shopGift.gameObject, 0, -0.5f);
 		shopGift.gameObject.SetActive(false);
 		shc.Bt_Gift = new[] { titleGift, shopGift };
 		shc.tip = Go("tip", shop, 0, 0, false);
@@ -423,8 +423,8 @@ public static class Scene
 		var rl = Scr(cam, "ReLogin");
 		rl.AddComponent<ReLoginCtrl>().tipboard = Dialog(rl, "Btn_Exit", "Exit", "Btn_Cancel", "Cancel");
 
-		foreach (var dg in new[] { titleGift, shopGift, gift.GetComponent<DailyGift>() }) { dg.LeftTime = giftTitle; dg.shopLeftTime = giftShop; }
-		g.Scenes = System.Enum.GetNames(typeof(GameManager.SceneName)).Select(n => cam.transform.Find(n == "DataScene" ? "PlayerData" : n).gameObject).ToArray();
+		foreach (var dg in new[] { titleGift, shopGift, gift.GetComponent<DailyGift>() }) { dg.LeftTime = titleLeftTime; dg.shopLeftTime = shopLeftTime; }
+		manager.Scenes = System.Enum.GetNames(typeof(GameManager.SceneName)).Select(n => cam.transform.Find(n == "DataScene" ? "PlayerData" : n).gameObject).ToArray();
 
 		foreach (var top in new[] { lorvotec, music, bi, ads, eggs, uim, ev, cam, gm }) top.SetActive(true);
 		return cam;

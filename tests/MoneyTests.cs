@@ -137,8 +137,8 @@ public class MoneyTests : GameTest
 			Until(() => GameManager.CoinNum == gold + coin);
 			Assert.Contains("tip: 恭喜您获得了" + coin + "金币！", Shown);
 			gold += coin;
-			Server.Shift += 300;
-			Engine.Run(301, 1);
+			Server.Shift += GameServer.Server.GiftWait;
+			Engine.Run(GameServer.Server.GiftWait + 1, 1);
 		}
 		Assert.Contains("DailyGift/LeftTime: 明日领取", Shown);
 		Driver.Tap("Title/DailyGift");

@@ -10,7 +10,7 @@ public class ScreensTests : GameTest
 	static GameServer.Account Me => Server.Accounts[GameManager.LocalAccountID];
 	static Transform Find(string path) => GameObject.Find("UICamera").transform.Find(path);
 	static string Text(Transform t, string path) => t.Find(path).GetComponent<TextMesh>().text;
-	const string P = "PlayerData/Board2/", U = "ShareUrl/board/";
+	const string Profile = "PlayerData/Board2/", InvitePage = "ShareUrl/board/";
 	static tk2dSprite Sign(int i) => Find("Skin/Icons/" + i + "/Sign").GetComponent<tk2dSprite>();
 
 	static void Guest()
@@ -196,7 +196,7 @@ public class ScreensTests : GameTest
 		Tap("Skin/Btn_Skin");
 		Until(() => GameManager.SkinID == 1);
 		Tap("Skin/Btn_Close");
-		Server.Shift += 21700;
+		Server.Shift += GameServer.Server.TrialSeconds + 100;
 		Tap("Title/Btn_Skin");
 		Until(() => GameManager.SkinID == 0 && Me.trialstart == -1, 2);
 		Assert.DoesNotContain("试用中", Shown);
@@ -216,20 +216,20 @@ public class ScreensTests : GameTest
 		Assert.Contains("Page1/MyID: " + GameManager.LocalAccountID, Shown);
 		string url = ConfigXml.DataManager.GetShareUrl();
 		Assert.Contains("Page1/Url: " + url.Substring(0, 37) + "\n", Shown);
-		Tap(U + "Page1/Btn_Copy");
+		Tap(InvitePage + "Page1/Btn_Copy");
 		Assert.Equal(url, Android.Clipboard);
 		Assert.Contains("tip: 已复制", Shown);
-		Tap(U + "Page1/Btn_Share");
+		Tap(InvitePage + "Page1/Btn_Share");
 		Assert.Contains(Android.Log, l => l.StartsWith("setShareContent") && l.EndsWith(url + ")"));
 		Assert.Contains("share()", Android.Log);
 
-		Tap(U + "Btn_Page2");
-		Assert.True(Driver.Type(U + "Page2/TargetID", inviter));
-		Tap(U + "Page2/Btn_GetReward");
+		Tap(InvitePage + "Btn_Page2");
+		Assert.True(Driver.Type(InvitePage + "Page2/TargetID", inviter));
+		Tap(InvitePage + "Page2/Btn_GetReward");
 		Until("tip: 恭喜您获得了30金币！");
 		Assert.Equal((130, inviter, 130, 30), (Me.gold, Me.targetid, Server.Accounts[inviter].gold, Server.Accounts[inviter].invitegold));
 		Assert.Contains("Btn_GetReward/Text: 已领取", Shown);
-		Assert.False(Driver.Type(U + "Page2/TargetID", inviter));
+		Assert.False(Driver.Type(InvitePage + "Page2/TargetID", inviter));
 		NoErrors();
 	}
 
@@ -238,10 +238,10 @@ public class ScreensTests : GameTest
 	{
 		Guest();
 		Tap("Title/Btn_ShareUrl");
-		Tap(U + "Btn_Page2");
+		Tap(InvitePage + "Btn_Page2");
 		Until("Btn_GetReward/Text: 领取奖励");
-		Assert.True(Driver.Type(U + "Page2/TargetID", "nobody"));
-		Tap(U + "Page2/Btn_GetReward");
+		Assert.True(Driver.Type(InvitePage + "Page2/TargetID", "nobody"));
+		Tap(InvitePage + "Page2/Btn_GetReward");
 		Until("tip: 无法领取更多礼物");
 		Assert.Equal((100, ""), (Me.gold, Me.targetid));
 		Assert.Contains("Btn_GetReward/Text: 领取奖励", Shown);
@@ -255,15 +255,15 @@ public class ScreensTests : GameTest
 		int g = (GameManager.MyGender + 2) % 3;
 		Tap("Title/Btn_Data");
 		Assert.Contains("Board2/Name: QQ玩家", Shown);
-		Tap(P + "CommonMode/Btn_Edit");
-		Assert.True(Driver.Type(P + "Name", "新名字"));
-		Tap(P + "Btn_Gender");
-		Tap(P + "Btn_Gender");
-		Assert.True(Driver.Type(P + "Age", "23"));
-		Tap(P + "EditorMode/Btn_Check");
+		Tap(Profile + "CommonMode/Btn_Edit");
+		Assert.True(Driver.Type(Profile + "Name", "新名字"));
+		Tap(Profile + "Btn_Gender");
+		Tap(Profile + "Btn_Gender");
+		Assert.True(Driver.Type(Profile + "Age", "23"));
+		Tap(Profile + "EditorMode/Btn_Check");
 		Until(() => GameManager.MyName == "新名字");
 		Assert.Equal(("新名字", g, 23), (Me.nickname, Me.gender, Me.age));
-		Assert.Equal(6 + g, Find(P + "Btn_Gender").GetComponent<tk2dSprite>().spriteId);
+		Assert.Equal(6 + g, Find(Profile + "Btn_Gender").GetComponent<tk2dSprite>().spriteId);
 		Assert.Contains("Board2/Name: 新名字\n  Board2/Age: 23", Shown);
 		Assert.Contains("  Name: 新名字", Shown);
 		NoErrors();
@@ -280,12 +280,12 @@ public class ScreensTests : GameTest
 		Boot();
 		QQ();
 		Tap("Title/Btn_Data");
-		Tap(P + "CommonMode/Btn_Edit");
-		Assert.True(Driver.Type(P + "Name", "我是管理员"));
+		Tap(Profile + "CommonMode/Btn_Edit");
+		Assert.True(Driver.Type(Profile + "Name", "我是管理员"));
 		Assert.Contains("tip: 您输入的内容含有敏感词汇", Shown);
-		Assert.True(Driver.Type(P + "Age", ""));
+		Assert.True(Driver.Type(Profile + "Age", ""));
 		Assert.Contains("Board2/Name: QQ玩家\n  Board2/Age: 0", Shown);
-		Tap(P + "EditorMode/Btn_Check");
+		Tap(Profile + "EditorMode/Btn_Check");
 		Engine.Run(1);
 		Assert.Equal(("QQ玩家", 0), (Me.nickname, Me.age));
 		NoErrors();

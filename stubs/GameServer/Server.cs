@@ -170,9 +170,9 @@ namespace GameServer
 				case "userinfo":
 					// Empty id: a random other account as the opponent.
 					List<Account> others = Accounts.Values.Where(x => x != a).ToList();
-					Account o = string.IsNullOrEmpty(q["id"]) ? (others.Count > 0 ? others[Random.Shared.Next(others.Count)] : null) : Accounts.GetValueOrDefault(q["id"]);
-					if (o == null) { r["player"] = new object(); return false; }
-					r["player"] = o;
+					Account opponent = string.IsNullOrEmpty(q["id"]) ? (others.Count > 0 ? others[Random.Shared.Next(others.Count)] : null) : Accounts.GetValueOrDefault(q["id"]);
+					if (opponent == null) { r["player"] = new object(); return false; }
+					r["player"] = opponent;
 					return true;
 				case "usegold":
 					n = Int(q["n"]);
@@ -203,12 +203,12 @@ namespace GameServer
 					return true;
 				case "sharereward":
 					// Entering an inviter's id gives both 30 gold, once per player.
-					string t = q["targetid"] ?? "";
+					string inviterId = q["targetid"] ?? "";
 					r["sharereward"] = a.invitegold;
-					if (t == "") return true;
+					if (inviterId == "") return true;
 					Account inviter;
-					if (a.targetid != "" || t == a.userid || !Accounts.TryGetValue(t, out inviter)) return false;
-					a.targetid = t; a.gold += 30;
+					if (a.targetid != "" || inviterId == a.userid || !Accounts.TryGetValue(inviterId, out inviter)) return false;
+					a.targetid = inviterId; a.gold += 30;
 					inviter.gold += 30; inviter.invitegold += 30;
 					r["sharereward"] = a.invitegold;
 					return true;

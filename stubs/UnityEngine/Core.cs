@@ -134,11 +134,11 @@ namespace UnityEngine
 			{
 				position = wp; rotation = wr;
 				var ps = p != null ? p.lossyScale : Vector3.one;
-				localScale = new Vector3(D(ws.x, ps.x), D(ws.y, ps.y), D(ws.z, ps.z));
+				localScale = new Vector3(Divide(ws.x, ps.x), Divide(ws.y, ps.y), Divide(ws.z, ps.z));
 			}
 			if (wasActive != go.activeInHierarchy) Engine.RefreshTree(go);
 		}
-		static float D(float a, float b) => b == 0 ? a : a / b;
+		static float Divide(float a, float b) => b == 0 ? a : a / b;
 
 		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
@@ -176,10 +176,10 @@ namespace UnityEngine
 		{
 			var l = m_Parent != null ? m_Parent.InverseTransformPoint(p) : p;
 			var v = Quaternion.Inverse(localRotation) * (l - localPosition);
-			return new Vector3(D(v.x, localScale.x), D(v.y, localScale.y), D(v.z, localScale.z));
+			return new Vector3(Divide(v.x, localScale.x), Divide(v.y, localScale.y), Divide(v.z, localScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformVector(Vector3 v) { var s = lossyScale; var r = Quaternion.Inverse(rotation) * v; return new Vector3(D(r.x, s.x), D(r.y, s.y), D(r.z, s.z)); }
+		public Vector3 InverseTransformVector(Vector3 v) { var s = lossyScale; var r = Quaternion.Inverse(rotation) * v; return new Vector3(Divide(r.x, s.x), Divide(r.y, s.y), Divide(r.z, s.z)); }
 
 		public void Translate(Vector3 t) => position += TransformDirection(t);
 		public void Translate(Vector3 t, Space s) => position += s == Space.World ? t : TransformDirection(t);

@@ -57,8 +57,8 @@ namespace UnityEngine
 		// Unity's order: rotate about z, then x, then y.
 		public static Quaternion Euler(float ex, float ey, float ez)
 		{
-			Quaternion A(Vector3 axis, float deg) { float h = deg * Mathf.Deg2Rad / 2, s = (float)Math.Sin(h); return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h)); }
-			return A(new Vector3(0, 1, 0), ey) * A(new Vector3(1, 0, 0), ex) * A(new Vector3(0, 0, 1), ez);
+			Quaternion AxisAngle(Vector3 axis, float deg) { float h = deg * Mathf.Deg2Rad / 2, s = (float)Math.Sin(h); return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h)); }
+			return AxisAngle(new Vector3(0, 1, 0), ey) * AxisAngle(new Vector3(1, 0, 0), ex) * AxisAngle(new Vector3(0, 0, 1), ez);
 		}
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 		public Vector3 eulerAngles
@@ -74,10 +74,10 @@ namespace UnityEngine
 					ez = (float)Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z)) * Mathf.Rad2Deg;
 				}
 				else { ey = (float)Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)) * Mathf.Rad2Deg; ez = 0; }
-				return new Vector3(N(ex), N(ey), N(ez));
+				return new Vector3(NormalizeAngle(ex), NormalizeAngle(ey), NormalizeAngle(ez));
 			}
 		}
-		static float N(float a) { a %= 360; if (a < 0) a += 360; return a > 359.9995f ? 0 : a; }
+		static float NormalizeAngle(float a) { a %= 360; if (a < 0) a += 360; return a > 359.9995f ? 0 : a; }
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(

@@ -64,9 +64,9 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string> prefs = new Dictionary<string, string>();
-		static string File => Path.Combine(Engine.dataPath, "PlayerPrefs.json");
-		internal static void Load() => prefs = System.IO.File.Exists(File) ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File)) : new Dictionary<string, string>();
-		public static void Save() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(prefs));
+		static string PrefsFile => Path.Combine(Engine.dataPath, "PlayerPrefs.json");
+		internal static void Load() => prefs = System.IO.File.Exists(PrefsFile) ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(PrefsFile)) : new Dictionary<string, string>();
+		public static void Save() => System.IO.File.WriteAllText(PrefsFile, JsonSerializer.Serialize(prefs));
 		static string Get(string key, char kind) => prefs.TryGetValue(key, out var v) && v[0] == kind ? v.Substring(2) : null;
 		public static int GetInt(string key, int defaultValue = 0) { var v = Get(key, 'i'); return v != null ? int.Parse(v) : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;

@@ -51,8 +51,8 @@ public class iTween : MonoBehaviour
 		var t = target.AddComponent<iTween>();
 		t.type = type;
 		t.args = args;
-		if (args.Contains("time")) t.time = F(args["time"]);
-		if (args.Contains("delay")) t.delay = F(args["delay"]);
+		if (args.Contains("time")) t.time = ToFloat(args["time"]);
+		if (args.Contains("delay")) t.delay = ToFloat(args["delay"]);
 		if (args.Contains("easetype")) t.easeType = (EaseType)args["easetype"];
 	}
 
@@ -69,14 +69,14 @@ public class iTween : MonoBehaviour
 		if (includechildren) foreach (Transform c in target.transform) Stop(c.gameObject, true);
 	}
 
-	static float F(object o) => Convert.ToSingle(o);
+	static float ToFloat(object o) => Convert.ToSingle(o);
 
 	static Vector3 Target(Vector3 v, Hashtable a, string key)
 	{
 		if (a.Contains(key)) return (Vector3)a[key];
-		if (a.Contains("x")) v.x = F(a["x"]);
-		if (a.Contains("y")) v.y = F(a["y"]);
-		if (a.Contains("z")) v.z = F(a["z"]);
+		if (a.Contains("x")) v.x = ToFloat(a["x"]);
+		if (a.Contains("y")) v.y = ToFloat(a["y"]);
+		if (a.Contains("z")) v.z = ToFloat(a["z"]);
 		return v;
 	}
 
@@ -97,10 +97,10 @@ public class iTween : MonoBehaviour
 		if (p < 1) return;
 		Dispose();
 		if (args.Contains("oncomplete"))
-			Target("oncompletetarget").SendMessage((string)args["oncomplete"], null, SendMessageOptions.DontRequireReceiver);
+			MessageTarget("oncompletetarget").SendMessage((string)args["oncomplete"], null, SendMessageOptions.DontRequireReceiver);
 	}
 
-	GameObject Target(string key) => args.Contains(key) ? (GameObject)args[key] : gameObject;
+	GameObject MessageTarget(string key) => args.Contains(key) ? (GameObject)args[key] : gameObject;
 
 	// Takes the start values when the tween starts (after its delay); a newer tween of the same kind
 	// on the object replaces a running one.
@@ -120,14 +120,14 @@ public class iTween : MonoBehaviour
 				to = (Vector3)args["rotation"];
 				to = new Vector3(Clerp(from.x, to.x, 1), Clerp(from.y, to.y, 1), Clerp(from.z, to.z, 1));
 				break;
-			case "value": from = new Vector3(F(args["from"]), 0); to = new Vector3(F(args["to"]), 0); break;
+			case "value": from = new Vector3(ToFloat(args["from"]), 0); to = new Vector3(ToFloat(args["to"]), 0); break;
 			case "shake": from = tr.position; to = (Vector3)args["amount"]; break;
 			case "color":
 				renderers = GetComponentsInChildren<Renderer>();
 				alphas = Array.ConvertAll(renderers, r => r.material.color.a);
 				break;
 		}
-		if (args.Contains("speed")) time = Vector3.Distance(from, to) / F(args["speed"]);
+		if (args.Contains("speed")) time = Vector3.Distance(from, to) / ToFloat(args["speed"]);
 	}
 
 	void Apply(float p)
@@ -140,7 +140,7 @@ public class iTween : MonoBehaviour
 			case "scale": transform.localScale = v; break;
 			case "rotate": transform.rotation = Quaternion.Euler(v); break;
 			case "value":
-				Target("onupdatetarget").SendMessage((string)args["onupdate"], v.x, SendMessageOptions.DontRequireReceiver);
+				MessageTarget("onupdatetarget").SendMessage((string)args["onupdate"], v.x, SendMessageOptions.DontRequireReceiver);
 				break;
 			case "shake":
 				float d = 1 - p;
@@ -151,7 +151,7 @@ public class iTween : MonoBehaviour
 				for (int i = 0; i < renderers.Length; i++)
 				{
 					Color c = renderers[i].material.color;
-					c.a = alphas[i] + (F(args["alpha"]) - alphas[i]) * e;
+					c.a = alphas[i] + (ToFloat(args["alpha"]) - alphas[i]) * e;
 					renderers[i].material.color = c;
 				}
 				break;
